@@ -37,6 +37,28 @@ namespace WPFHelper
         protected IntPtr m_hResInstance = (IntPtr)0;
 
         protected string m_strXamlName = null;
+
+        /// <summary>
+        /// Loads the layout named pStrName from xamlPath, then prepares resources and, last,
+        /// event handlers, so derived constructors find the loaded controls in their bodies.
+        /// </summary>
+        public CGridWrapper(string pStrName, IntPtr hResInstance)
+        {
+            m_strXamlName = pStrName;
+            m_hResInstance = hResInstance;
+            LoadXaml(WPFHelperSetting.xamlPath + pStrName + ".xaml");
+            PrepareResource();
+            PrepareEventHanlder();
+        }
+
+        /// <summary>
+        /// String nID of the string table that m_hResInstance names; an unknown id gives "".
+        /// </summary>
+        public string LoadResString(int nID)
+        {
+            return CStringTable.LoadString(m_hResInstance, nID);
+        }
+
         public string XamlName
         {
             get { return m_strXamlName; }

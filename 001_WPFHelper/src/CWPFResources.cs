@@ -1,5 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
+using System.Windows.Markup;
 using System.Runtime.InteropServices;
 using System.Windows;
 
@@ -26,6 +28,35 @@ namespace WPFHelper
             }
             return m_pResDicCollections[nIndex];
         }
+
+        public ResourceDictionary this[int nIndex]
+        {
+            get { return Get(nIndex, true); }
+        }
+
+        /// <summary>
+        /// Fills the collection with the dictionaries Resource0.xaml .. Resource14.xaml of the
+        /// folder; a missing file gives an empty dictionary, so each keeps its index.
+        /// </summary>
+        public bool LoadResources(string pStrPath)
+        {
+            m_pResDicCollections = new Collection<ResourceDictionary>();
+            for (int i = 0; i < RESOURCE_COUNT; i++)
+            {
+                string strFile = pStrPath + "Resource" + i + ".xaml";
+                ResourceDictionary dic = new ResourceDictionary();
+                if (File.Exists(strFile))
+                {
+                    ParserContext context = new ParserContext();
+                    context.BaseUri = new Uri(WPFHelperSetting.xamlPath);
+                    dic = (ResourceDictionary)WPFObjectCreator.CreateFromFile(strFile, context);
+                }
+                m_pResDicCollections.Add(dic);
+            }
+            return true;
+        }
+
+        private const int RESOURCE_COUNT = 15;
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {

@@ -137,6 +137,11 @@ class InformationGrid : CGridWrapper
         }
     }
 
+    public void UpdateSourceInfo()
+    {
+        throw new NotImplementedException();
+    }
+
     private void CreateInfoTextBlock(int strID, bool title)
     {
         CreateInfoTextBlock(LoadResString(strID), title);

@@ -379,7 +379,7 @@ internal partial class CMainGrid : CGridWrapper
             }
 
             if (StatusBarGrid != null) {
-                StatusBarGrid.SwitchStatusBar((uint)STATUSBAR_TYPE.SB_TYPE_NONE, null, false);
+                StatusBarGrid.SwitchStatusBar((int)STATUSBAR_TYPE.SB_TYPE_NONE, null, false);
             }
 
             if (m_pPreviewGrid != null)
@@ -421,7 +421,7 @@ internal partial class CMainGrid : CGridWrapper
             
             if (StatusBarGrid != null)
             {
-                StatusBarGrid.SwitchStatusBar((uint)STATUSBAR_TYPE.SB_TYPE_NONE, null, false);
+                StatusBarGrid.SwitchStatusBar((int)STATUSBAR_TYPE.SB_TYPE_NONE, null, false);
             }
 
             // The disc utility task collapses both side panes and disables playback, since it has

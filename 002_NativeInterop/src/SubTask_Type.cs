@@ -4,6 +4,8 @@
 public enum SubTask_Type
 {
 	Unknown = 15,
+	// An unmatched device is stored as COPY, so it shares Unknown's value.
+	COPY = Unknown,
 	DivX = 14,
 	VCD = 13,
 	AVCHD = 12,
