@@ -273,6 +273,25 @@ internal static unsafe partial class Module1
         return CStubJob.Stop();
     }
 
+    private static string s_strCurrentVideo;
+    private static int s_nCurrentVideoType;
+
+    /// <summary>
+    /// The video the data manager hands the preview: a page sets it when the user picks or
+    /// double-clicks an item; the preview plays it.
+    /// </summary>
+    internal static void SetCurrentVideo(string strFile, int nVideoType)
+    {
+        s_strCurrentVideo = strFile;
+        s_nCurrentVideoType = nVideoType;
+    }
+
+    internal static string GetCurrentVideo(out int nVideoType)
+    {
+        nVideoType = s_nCurrentVideoType;
+        return s_strCurrentVideo;
+    }
+
     // ---- native strings ----
 
     private class CNativeString

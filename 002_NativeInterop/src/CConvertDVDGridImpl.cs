@@ -63,4 +63,10 @@ internal partial class CConvertDVDGrid
     {
         throw new NotImplementedException();
     }
+
+    /// <summary>Starts the page's job (status bar start); true when it runs.</summary>
+    public bool BeginBurn()
+    {
+        throw new NotImplementedException();
+    }
 }

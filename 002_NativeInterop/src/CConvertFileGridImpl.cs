@@ -48,4 +48,10 @@ internal partial class CConvertFileGrid
     {
         throw new NotImplementedException();
     }
+
+    /// <summary>Starts the page's job (status bar start); true when it runs.</summary>
+    public bool BeginBurn()
+    {
+        throw new NotImplementedException();
+    }
 }

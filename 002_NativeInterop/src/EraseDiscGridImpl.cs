@@ -13,4 +13,15 @@ internal partial class EraseDiscGrid
     {
         throw new NotImplementedException();
     }
+
+    /// <summary>Starts the page's job (status bar start); true when it runs.</summary>
+    public bool BeginErase()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void StopErase()
+    {
+        throw new NotImplementedException();
+    }
 }

@@ -68,4 +68,15 @@ internal partial class OneClickCopyGrid
     {
         throw new NotImplementedException();
     }
+
+    /// <summary>Starts the page's job (status bar start); true when it runs.</summary>
+    public bool BeginCopy()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void StopCopy()
+    {
+        throw new NotImplementedException();
+    }
 }
