@@ -1,19 +1,60 @@
-using System;
+// Stand-in for the native program's shell calls: the viewer process the preview starts, purchase
+// and activation (always refused, and the user is told so), and the help and the menu's links,
+// opened with the shell from what settings.ini names.
+using System.Diagnostics;
+using System.Windows;
+using WPFHelper;
 
 internal static unsafe partial class Module1
 {
+    /// The player the preview's full screen started last.
+    private static Process s_pViewer;
+
+    /// <summary>String nID of the language's string table.</summary>
+    internal static string LoadShellString(int nID)
+    {
+        return CStringTable.LoadString(AfxGetResourceHandle(), nID);
+    }
+
+    /// <summary>Closes the viewer the preview started, if it still runs, and forgets it.</summary>
     public static void ClearViewerProcessPid(CMainDataMgr* pMgr)
     {
-        throw new NotImplementedException();
+        if (s_pViewer != null && !s_pViewer.HasExited)
+            s_pViewer.CloseMainWindow();
+        s_pViewer = null;
     }
 
+    /// <summary>Shows the file in the machine's player, in place of the one started before.</summary>
+    internal static void ShowInViewer(string strFile)
+    {
+        ClearViewerProcessPid(GetMainDataMgr());
+        s_pViewer = Process.Start(new ProcessStartInfo(strFile) { UseShellExecute = true });
+    }
+
+    /// <summary>This version offers neither purchase nor activation, and says so.</summary>
     public static void InstActiveation(eInstActivation eType)
     {
-        throw new NotImplementedException();
+        MessageBox.Show(LoadShellString(1735 + (int)eType));
     }
 
+    /// <summary>Opens the link settings.ini names as LinkN (8: register) with the shell.</summary>
     public static void GotoLink(int nLink)
     {
-        throw new NotImplementedException();
+        OpenSettingWithShell("Link" + nLink);
+    }
+
+    /// <summary>Opens the help (file or page) settings.ini names as HelpFile with the shell.</summary>
+    internal static void ShowHelp()
+    {
+        OpenSettingWithShell("HelpFile");
+    }
+
+    private static void OpenSettingWithShell(string strKey)
+    {
+        string str = CStubSettings.Get(strKey, null);
+        if (str == null)
+            MessageBox.Show(string.Format(LoadShellString(1737), strKey));
+        else
+            Process.Start(new ProcessStartInfo(str) { UseShellExecute = true });
     }
 }

@@ -388,7 +388,10 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         ON_BTN_CLICK("Monitor_Folder", OnAddFolder);
         ON_BTN_CLICK("InternetCopy", OnInternetCopy);
         ON_BTN_CLICK("BrowserBtn_Destination", OnOpenDestFolder);
+        ON_LBUTTONDOWN("AddedFilesListBox", OnLButtonDown);
         ON_LBUTTONUP("AddedFilesListBox", OnLButtonUp);
+        ON_DRAG_OVER((System.Windows.UIElement)m_pGrid.FindName("AddedFilesListBox"), OnDragOver);
+        ON_DROP((System.Windows.UIElement)m_pGrid.FindName("AddedFilesListBox"), OnDrop);
         ON_KEYDOWN("AddedFilesListBox", OnKeyDown);
         ON_SELECTION_CHANGED("AddedFilesListBox", OnListBoxSelectionChanged);
         ON_SELECTION_CHANGED("DestinationComboBox", OnDestionSelectionChanged);

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
+using System.Windows.Media;
 using System.Windows.Media.Animation;
 using WPFHelper;
 
@@ -50,7 +51,8 @@ internal partial class CDeviceListGrid : CGridWrapper
 
     /// <summary>
     /// Index into the device table of the leftmost of the six visible device buttons; the scroll
-    /// handlers keep it between 2 and m_nDeviceCount - 6.
+    /// handlers keep it between 2 and m_nDeviceCount - 6 (0 on the disc utility strip, which never
+    /// scrolls).
     /// </summary>
     public int m_nFistrVisibleBtn;
 
@@ -86,11 +88,12 @@ internal partial class CDeviceListGrid : CGridWrapper
             this.m_eSubTaskType = SubTask_Type.OneClickCopy;
             this.m_ePreSubTaskType = SubTask_Type.OneClickCopy;
             // Upper bound for scrolling; OnBack stops once first visible + 6 reaches this count.
-            this.m_nDeviceCount = 15;
+            // The count is the device list's (at most 13 entries), so OnBack never reads past it.
+            this.m_nDeviceCount = CGridMgr.deviceBtnStyleID2Name.Count;
 
-            // Starts the strip on the last six templates, e.g. 15 templates gives a first visible
-            // index of 9.
-            Module1.startIndex = (CGridMgr.deviceBtnDataTemplate.Count - 6);
+            // Starts the strip on the last six templates, e.g. 13 templates gives a first visible
+            // index of 7; never below 2, the lowest index OnForward allows.
+            Module1.startIndex = Math.Max(CGridMgr.deviceBtnDataTemplate.Count - 6, 2);
             this.m_nFistrVisibleBtn = Module1.startIndex;
 
             this.m_devicePanel = (StackPanel)base.m_pGrid.FindName("DeviceList");
@@ -181,8 +184,8 @@ internal partial class CDeviceListGrid : CGridWrapper
     protected void OnBack(object sender, RoutedEventArgs args)
     {
         StyleID2Name styleID2Name = null;
-        // Six buttons are visible; with 15 devices scrolling stops once the first visible index
-        // reaches 9.
+        // Six buttons are visible; with 13 devices scrolling stops once the first visible index
+        // reaches 7.
         if (this.m_nFistrVisibleBtn + 6 >= this.m_nDeviceCount)
         {
             return;
@@ -325,6 +328,25 @@ internal partial class CDeviceListGrid : CGridWrapper
         }
     }
 
+    /// <summary>
+    /// A device button clicked by the user (a re-check while the strip is built or scrolled raises
+    /// no Click): after its Checked handlers ran, the page shows its "device selected" panel, whose
+    /// More button brings the strip back.
+    /// </summary>
+    protected void OnDeviceBtnClick(object sender, RoutedEventArgs args)
+    {
+        CGridMgr.mainGrid.CurrentTaskGrid.ShowDeviceSelectedGrid();
+    }
+
+    protected void OnMouseEnter(object sender, MouseEventArgs args)
+    {
+        if (args == null || args.Source.GetType() != typeof(RadioButton))
+        {
+            return;
+        }
+        this.AnimateDeviceBtn((RadioButton)args.Source, true);
+    }
+
     protected void OnMouseLeave(object sender, MouseEventArgs args)
     {
         Type type = null;
@@ -348,9 +370,19 @@ internal partial class CDeviceListGrid : CGridWrapper
         Storyboard storyboard = null;
         DoubleAnimation doubleAnimation2 = null;
         DoubleAnimation doubleAnimation = null;
-        storyboard = null;
-        doubleAnimation2 = null;
-        doubleAnimation = null;
+        // Grows the button's ScaleTransform (set in CreateDeviceBtn) to 1.15 on enter and back to
+        // 1 on leave, from wherever the previous animation left it.
+        double to = bMouseEnter ? 1.15 : 1.0;
+        Duration duration = new Duration(TimeSpan.FromSeconds(0.2));
+        storyboard = new Storyboard();
+        doubleAnimation2 = new DoubleAnimation(to, duration);
+        doubleAnimation = new DoubleAnimation(to, duration);
+        Storyboard.SetTargetProperty(doubleAnimation2, new PropertyPath("(0).(1)", UIElement.RenderTransformProperty, ScaleTransform.ScaleXProperty));
+        Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath("(0).(1)", UIElement.RenderTransformProperty, ScaleTransform.ScaleYProperty));
+        storyboard.Children.Add(doubleAnimation2);
+        storyboard.Children.Add(doubleAnimation);
+        Storyboard.SetTarget(storyboard, deviceBtn);
+        storyboard.Begin();
     }
 
     private unsafe void SetPortableDeviceType(SubTask_Type styleID)
@@ -488,7 +520,7 @@ internal partial class CDeviceListGrid : CGridWrapper
     /// Builds one device button named after the table entry, adds it at the front or back of the
     /// strip, and checks it if it matches the current sub-task.
     /// </summary>
-    private void CreateDeviceBtn(StyleID2Name styleId2Name, bool addToFront)
+    private unsafe void CreateDeviceBtn(StyleID2Name styleId2Name, bool addToFront)
     {
         RadioButton radioButton = null;
         string name = null;
@@ -511,6 +543,37 @@ internal partial class CDeviceListGrid : CGridWrapper
         radioButton.ToolTip = toolTip;
 
         base.ON_TOGGLE_BTN_CHECKED(radioButton, new RoutedEventHandler(this.OnPortableDevice));
+        // After OnPortableDevice has recorded the previous sub-task: One Click Copy and Erase (only
+        // the disc utility strip shows entries 0 and 1) switch its sub-page, and on the copy to go
+        // page iPod and PSP filter the video list.
+        bool bCopyToGo = ((CDVDCopyApp*)Module1.AfxGetApp())->m_eCurrentTaskType == Task_Type.BACKUP;
+        switch (styleId2Name.Id)
+        {
+            case SubTask_Type.OneClickCopy:
+                base.ON_TOGGLE_BTN_CHECKED(radioButton, new RoutedEventHandler(this.OnOneClickCopy));
+                break;
+            case SubTask_Type.Erase:
+                base.ON_TOGGLE_BTN_CHECKED(radioButton, new RoutedEventHandler(this.OnEraseDisc));
+                break;
+            case SubTask_Type.Ipod:
+                if (bCopyToGo)
+                {
+                    base.ON_TOGGLE_BTN_CHECKED(radioButton, new RoutedEventHandler(this.OnIPod));
+                }
+                break;
+            case SubTask_Type.PSP:
+                if (bCopyToGo)
+                {
+                    base.ON_TOGGLE_BTN_CHECKED(radioButton, new RoutedEventHandler(this.OnPSP));
+                }
+                break;
+        }
+        base.ON_TOGGLE_BTN_CLICK(radioButton, new RoutedEventHandler(this.OnDeviceBtnClick));
+        radioButton.MouseEnter += new MouseEventHandler(this.OnMouseEnter);
+        radioButton.MouseLeave += new MouseEventHandler(this.OnMouseLeave);
+        // The transform AnimateDeviceBtn scales, grown from the bottom centre.
+        radioButton.RenderTransform = new ScaleTransform();
+        radioButton.RenderTransformOrigin = new Point(0.5, 1);
 
         radioButton.Style = CGridMgr.deviceBtnStyle;
         radioButton.ContentTemplate = (DataTemplate)CGridMgr.deviceBtnDataTemplate[styleId2Name.Id];

@@ -13,6 +13,11 @@ internal class CDeviceSelectedGrid : CGridWrapper
     /// </summary>
     public unsafe CDeviceSelectedGrid(string pStrName) : base(pStrName, Module1.AfxGetResourceHandle())
     {
+        // Names the device picked on the current task page's strip, which ShowDeviceSelectedGrid
+        // keeps until the More button re-creates it.
+        CDeviceListGrid pDeviceListGrid = CGridMgr.mainGrid.CurrentTaskGrid.DeviceListGrid;
+        base.ON_BLOCK_TEXT("SelectedDevice", base.LoadResString(1776) + pDeviceListGrid.GetPortableDeviceString(pDeviceListGrid.SubTaskType));
+        base.ON_BLOCK_TEXT("MoreText", base.LoadResString(1777));
     }
     private void Cleanup() { }
 
@@ -39,9 +44,13 @@ internal class CDeviceSelectedGrid : CGridWrapper
         return result;
     }
 
+    /// <summary>
+    /// Back to the device list of the current task page; the re-created strip checks the device
+    /// the app object holds for that page.
+    /// </summary>
     protected void OnMoreDevice(object sender, RoutedEventArgs args)
     {
-
+        CGridMgr.mainGrid.CurrentTaskGrid.ShowDeviceListGrid();
     }
 
     public void DoAnimation()

@@ -286,8 +286,8 @@ partial class CPreviewGrid : CGridWrapper
         }
     }
     /// <summary>
-    /// Only setting the checked state to true raises OnMuteChecked. There is no unchecked handler
-    /// code shown, so unmuting does not reach the host here.
+    /// Changing the checked state raises OnMuteChecked or OnMuteUnChecked, so muting and unmuting
+    /// both reach the host.
     /// </summary>
     public void MuteAudio(bool bMute)
     {

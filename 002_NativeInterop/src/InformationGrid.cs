@@ -137,9 +137,24 @@ class InformationGrid : CGridWrapper
         }
     }
 
+    /// <summary>
+    /// The current task, and what the preview plays: its type, name and folder ("-" while it
+    /// plays nothing).
+    /// </summary>
     public void UpdateSourceInfo()
     {
-        throw new NotImplementedException();
+        int nType;
+        string strVideo = Module1.GetCurrentVideo(out nType);
+        bool bVideo = !string.IsNullOrEmpty(strVideo);
+        string[] pTypes = { "DVD", "AVCHD", LoadResString(1752) };
+
+        m_pTaskTitle.Text = LoadResString(1727 + (int)CGridMgr.mainGrid.TaskTurntableGrid.CurrentTaskType());
+        m_pSourceType.Text = LoadResString(1749);
+        m_pSourceTypeInfo.Text = bVideo ? pTypes[nType] : "-";
+        m_pDiscName.Text = LoadResString(1750);
+        m_pDiscNameInfo.Text = bVideo ? System.IO.Path.GetFileName(strVideo) : "-";
+        m_pCurrentProject.Text = LoadResString(1751);
+        m_pCurrentProjectInfo.Text = bVideo ? System.IO.Path.GetDirectoryName(strVideo) : "-";
     }
 
     private void CreateInfoTextBlock(int strID, bool title)

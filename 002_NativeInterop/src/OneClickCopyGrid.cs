@@ -71,7 +71,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     #region ReleaseMembers
 
     /// <summary>
-    /// Frees only the image path; the other native pointers here are not released by this method.
+    /// Frees the image path and the start time; the burn manager belongs to the disc utility page.
     /// </summary>
     private unsafe void ReleaseMembers()
     {
@@ -79,6 +79,11 @@ internal partial class OneClickCopyGrid : CGridWrapper
         {
             Module1.jqj(m_pstrImagePath, 1u);
             m_pstrImagePath = null;
+        }
+        if (m_pStartTime != null)
+        {
+            Module1.delete(m_pStartTime);
+            m_pStartTime = null;
         }
     }
     #endregion
