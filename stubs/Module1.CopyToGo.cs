@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 
 /// <summary>A video of the copy-to-go list.</summary>
 internal class CCopyToGoItem
@@ -33,18 +32,13 @@ internal static unsafe partial class Module1
         string strFolder = Environment.ExpandEnvironmentVariables(CStubSettings.Get("VideoFolder", Environment.GetFolderPath(Environment.SpecialFolder.MyVideos)));
         if (Directory.Exists(strFolder))
         {
-            Type shellType = Type.GetTypeFromProgID("Shell.Application");
-            object shell = Activator.CreateInstance(shellType);
-            object folder = shellType.InvokeMember("NameSpace", BindingFlags.InvokeMethod, null, shell, new object[] { strFolder });
             foreach (string strFile in Directory.GetFiles(strFolder))
             {
-                object file = folder.GetType().InvokeMember("ParseName", BindingFlags.InvokeMethod, null, folder, new object[] { Path.GetFileName(strFile) });
                 CCopyToGoItem item = new CCopyToGoItem();
                 item.m_nId = list.m_items.Count;
                 item.m_strPath = strFile;
                 item.m_strName = Path.GetFileNameWithoutExtension(strFile);
-                // Column 27 of the shell's details is the media length.
-                item.m_strDuration = (string)folder.GetType().InvokeMember("GetDetailsOf", BindingFlags.InvokeMethod, null, folder, new object[] { file, 27 });
+                item.m_strDuration = GetVideoDuration(strFile);
                 item.m_nSize = new FileInfo(strFile).Length;
                 list.m_items.Add(item);
             }

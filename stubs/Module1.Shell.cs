@@ -1,7 +1,10 @@
 // Stand-in for the native program's shell calls: the viewer process the preview starts, purchase
 // and activation (always refused, and the user is told so), and the help and the menu's links,
 // opened with the shell from what settings.ini names.
+using System;
 using System.Diagnostics;
+using System.IO;
+using System.Reflection;
 using System.Windows;
 using WPFHelper;
 
@@ -29,6 +32,26 @@ internal static unsafe partial class Module1
     {
         ClearViewerProcessPid(GetMainDataMgr());
         s_pViewer = Process.Start(new ProcessStartInfo(strFile) { UseShellExecute = true });
+    }
+
+    /// <summary>
+    /// A property the shell reads from the file's header (e.g. System.Media.Duration in 100 ns
+    /// units, System.Video.FrameHeight); null when the shell knows none.
+    /// </summary>
+    internal static object GetShellProperty(string strFile, string strProperty)
+    {
+        Type shellType = Type.GetTypeFromProgID("Shell.Application");
+        object shell = Activator.CreateInstance(shellType);
+        object folder = shellType.InvokeMember("NameSpace", BindingFlags.InvokeMethod, null, shell, new object[] { Path.GetDirectoryName(strFile) });
+        object file = folder.GetType().InvokeMember("ParseName", BindingFlags.InvokeMethod, null, folder, new object[] { Path.GetFileName(strFile) });
+        return file.GetType().InvokeMember("ExtendedProperty", BindingFlags.InvokeMethod, null, file, new object[] { strProperty });
+    }
+
+    /// <summary>The video's length as the shell reads it, "-" when it knows none.</summary>
+    internal static string GetVideoDuration(string strFile)
+    {
+        object duration = GetShellProperty(strFile, "System.Media.Duration");
+        return (duration == null) ? "-" : TimeSpan.FromTicks(Convert.ToInt64(duration)).ToString(@"h\:mm\:ss");
     }
 
     /// <summary>This version offers neither purchase nor activation, and says so.</summary>

@@ -138,8 +138,8 @@ class InformationGrid : CGridWrapper
     }
 
     /// <summary>
-    /// The current task, and what the preview plays: its type, name and folder ("-" while it
-    /// plays nothing).
+    /// The current task, and what the preview plays: its type, name, folder, TV system and length
+    /// ("-" while it plays nothing or the shell does not know).
     /// </summary>
     public void UpdateSourceInfo()
     {
@@ -155,6 +155,12 @@ class InformationGrid : CGridWrapper
         m_pDiscNameInfo.Text = bVideo ? System.IO.Path.GetFileName(strVideo) : "-";
         m_pCurrentProject.Text = LoadResString(1751);
         m_pCurrentProjectInfo.Text = bVideo ? System.IO.Path.GetDirectoryName(strVideo) : "-";
+        // The TV system follows the frame height the shell reads: 576 lines PAL, 480 NTSC.
+        object nHeight = bVideo ? Module1.GetShellProperty(strVideo, "System.Video.FrameHeight") : null;
+        m_pTVSystem.Text = LoadResString(1753);
+        m_pTVSystemInfo.Text = (nHeight == null) ? "-" : (System.Convert.ToInt32(nHeight) == 576) ? "PAL" : (System.Convert.ToInt32(nHeight) == 480) ? "NTSC" : "-";
+        m_pDuration.Text = LoadResString(1754);
+        m_pDurationInfo.Text = bVideo ? Module1.GetVideoDuration(strVideo) : "-";
     }
 
     private void CreateInfoTextBlock(int strID, bool title)
