@@ -13,10 +13,12 @@ partial class CPreviewHostWnd
 
     /// <summary>
     /// The preview window: a plain child window of the border's size, and the preview's data that
-    /// plays into it.
+    /// plays into it. The pane can be shown again after its window was destroyed (the information
+    /// pane took the frame), so blocks of an earlier window are freed first.
     /// </summary>
     protected override unsafe HandleRef BuildWindowCore(HandleRef hwndParent)
     {
+        ReleaseNativeResources();
         IntPtr hWnd = CreateWindowExW(0, "STATIC", "", WS_CHILD | WS_VISIBLE, 0, 0, (int)d_Width, (int)d_Heigth,
                                       hwndParent.Handle, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         m_pPreviewWnd = CPreviewWnd.Create(hWnd);
