@@ -147,10 +147,15 @@ internal static unsafe partial class Module1
             if (drive.DriveType == DriveType.CDRom && drive.IsReady)
                 sources.Add(new KeyValuePair<int, string>(drive.Name[0], drive.Name + " " + drive.VolumeLabel));
         }
-        if (task.m_strHDFolder != null)
+        // A folder or image that is gone (its stick unplugged) is not listed; when it was open, the
+        // first source is opened instead.
+        if (task.m_strHDFolder != null && Directory.Exists(task.m_strHDFolder))
             sources.Add(new KeyValuePair<int, string>(DVDHardDiskSource, string.Format(DVDString(1783), task.m_strHDFolder)));
         for (int i = 0; i < task.m_images.Count; i++)
-            sources.Add(new KeyValuePair<int, string>(DVDFirstImageSource + i, string.Format(DVDString(1784), Path.GetFileName(task.m_images[i]))));
+        {
+            if (File.Exists(task.m_images[i]))
+                sources.Add(new KeyValuePair<int, string>(DVDFirstImageSource + i, string.Format(DVDString(1784), Path.GetFileName(task.m_images[i]))));
+        }
         int nIndex = sources.FindIndex(s => s.Key == task.m_nSource);
         if (nIndex < 0)
         {

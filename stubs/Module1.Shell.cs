@@ -44,6 +44,8 @@ internal static unsafe partial class Module1
         object shell = Activator.CreateInstance(shellType);
         object folder = shellType.InvokeMember("NameSpace", BindingFlags.InvokeMethod, null, shell, new object[] { Path.GetDirectoryName(strFile) });
         object file = folder.GetType().InvokeMember("ParseName", BindingFlags.InvokeMethod, null, folder, new object[] { Path.GetFileName(strFile) });
+        if (file == null)
+            return null;
         return file.GetType().InvokeMember("ExtendedProperty", BindingFlags.InvokeMethod, null, file, new object[] { strProperty });
     }
 

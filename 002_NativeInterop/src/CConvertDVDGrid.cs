@@ -291,7 +291,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public unsafe void UpdateBurningType()
   {
-    if (this.m_pProfileComb.SelectedIndex == -1 || this.m_pProfileComb.SelectedItem == null)
+    if ((object) this.m_pProfileComb == null || this.m_pProfileComb.SelectedIndex == -1 || this.m_pProfileComb.SelectedItem == null)
       return;
     ComboBoxItem comboBoxItem = (ComboBoxItem) this.m_pProfileComb.SelectedItem;
     int hashCode = comboBoxItem.DataContext.GetHashCode();

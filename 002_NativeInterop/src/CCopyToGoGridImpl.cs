@@ -17,15 +17,17 @@ internal partial class CCopyToGoGrid
         // iPod first, as the device strip starts.
         m_nFilterType = 0;
         m_nCurPlayIndex = -1;
+        // Found here: a device change, the start button or the navigator may reach the page
+        // before its first Loaded.
+        m_pListView = (ListView)m_pGrid.FindName("CopyToGoListView");
+        m_pcmbTarget = (ComboBox)m_pGrid.FindName("TargetComboBox");
     }
 
     /// <summary>Runs each time the page enters the task frame: devices and list are read again.</summary>
     protected void OnLoaded(object sender, RoutedEventArgs args)
     {
-        if (m_pListView == null)
+        if (m_pDeviceListFrame == null)
         {
-            m_pListView = (ListView)m_pGrid.FindName("CopyToGoListView");
-            m_pcmbTarget = (ComboBox)m_pGrid.FindName("TargetComboBox");
             m_pDeviceListFrame = (Frame)m_pGrid.FindName("DeviceListFrame");
             ON_FRAME_CONTENTRENDER(m_pDeviceListFrame, OnDeviceListFrameContentRender);
             ON_SELECTION_CHANGED("TargetComboBox", delegate { UpdateDiscSpaceBar(); });
@@ -192,7 +194,9 @@ internal partial class CCopyToGoGrid
     public unsafe void UpdateDiscSpaceBar()
     {
         ComboBoxItem target = (ComboBoxItem)m_pcmbTarget.SelectedItem;
-        long nFree = (target == null) ? 0 : new DriveInfo(Path.GetPathRoot(Path.GetFullPath((string)target.Content))).AvailableFreeSpace;
+        DriveInfo drive = (target == null) ? null : new DriveInfo(Path.GetPathRoot(Path.GetFullPath((string)target.Content)));
+        // A drive with no medium or one just pulled (its removal not yet reported) has no space.
+        long nFree = (drive == null || !drive.IsReady) ? 0 : drive.AvailableFreeSpace;
         long nSize = Module1.GetCopyToGoCheckedSize(m_CopyToGoList);
         ProgressBar spaceBar = (ProgressBar)m_pGrid.FindName("DiscSpaceBar");
         spaceBar.Maximum = nFree;

@@ -99,7 +99,8 @@ internal class CTaskBaseGrid : CGridWrapper
 
     /// <summary>
     /// Fades the grid's opacity over the given seconds, e.g. 0.5 gives a half-second fade; m_show
-    /// is set at start so the completion handler knows which direction finished.
+    /// is set at start so the completion handler knows which direction finished. A page fading out
+    /// takes no more input, since the main grid already holds the next page as current.
     /// </summary>
     public void AnimationShow(bool bShow, double duration)
     {
@@ -124,6 +125,7 @@ internal class CTaskBaseGrid : CGridWrapper
             doubleAnimation.To = 0;
             this.m_show = false;
         }
+        this.IsEnabled = bShow;
 
         base.ON_STORYBOARD_COMPLETE(storyboard, new EventHandler(this.OnHideTaskComplete));
 
