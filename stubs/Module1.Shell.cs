@@ -36,14 +36,15 @@ internal static unsafe partial class Module1
 
     /// <summary>
     /// A property the shell reads from the file's header (e.g. System.Media.Duration in 100 ns
-    /// units, System.Video.FrameHeight); null when the shell knows none.
+    /// units, System.Video.FrameHeight); null when the shell knows none (or not the file, e.g. a
+    /// web address).
     /// </summary>
     internal static object GetShellProperty(string strFile, string strProperty)
     {
         Type shellType = Type.GetTypeFromProgID("Shell.Application");
         object shell = Activator.CreateInstance(shellType);
         object folder = shellType.InvokeMember("NameSpace", BindingFlags.InvokeMethod, null, shell, new object[] { Path.GetDirectoryName(strFile) });
-        object file = folder.GetType().InvokeMember("ParseName", BindingFlags.InvokeMethod, null, folder, new object[] { Path.GetFileName(strFile) });
+        object file = (folder == null) ? null : folder.GetType().InvokeMember("ParseName", BindingFlags.InvokeMethod, null, folder, new object[] { Path.GetFileName(strFile) });
         if (file == null)
             return null;
         return file.GetType().InvokeMember("ExtendedProperty", BindingFlags.InvokeMethod, null, file, new object[] { strProperty });
