@@ -78,12 +78,6 @@ internal unsafe class CStubJob
         return true;
     }
 
-    /// <summary>Waits for the job's thread; tests use it.</summary>
-    public void Wait()
-    {
-        m_thread.Join();
-    }
-
     public void Advance(long nAmount)
     {
         Interlocked.Add(ref m_nDone, nAmount);

@@ -256,11 +256,6 @@ internal static unsafe partial class Module1
         s_bSchedule = bSchedule;
     }
 
-    internal static bool IsSchedulePending()
-    {
-        return s_bSchedule;
-    }
-
     /// <summary>Nonzero while a job runs, so a scheduled start does not begin another.</summary>
     public static int jqz(CMainDataMgr* pMgr)
     {
