@@ -31,7 +31,24 @@ internal static unsafe partial class Module1
     internal static void ShowInViewer(string strFile)
     {
         ClearViewerProcessPid(GetMainDataMgr());
-        s_pViewer = Process.Start(new ProcessStartInfo(strFile) { UseShellExecute = true });
+        s_pViewer = StartWithShell(strFile);
+    }
+
+    /// <summary>
+    /// Opens the file or page with the shell; one that is gone, or that no program opens, is told
+    /// to the user (null).
+    /// </summary>
+    private static Process StartWithShell(string str)
+    {
+        try
+        {
+            return Process.Start(new ProcessStartInfo(str) { UseShellExecute = true });
+        }
+        catch (System.ComponentModel.Win32Exception e)
+        {
+            MessageBox.Show(e.Message);
+            return null;
+        }
     }
 
     /// <summary>
@@ -81,6 +98,6 @@ internal static unsafe partial class Module1
         if (str == null)
             MessageBox.Show(string.Format(LoadShellString(1737), strKey));
         else
-            Process.Start(new ProcessStartInfo(str) { UseShellExecute = true });
+            StartWithShell(str);
     }
 }

@@ -43,6 +43,12 @@ partial class CStausBarGrid
         Func<bool> pBegin = null;
         Action pStop = null;
 
+        // The page the turntable just chose is shown (and finds its controls) only once the last
+        // one has faded out; until then there is nothing of it to start.
+        if (!pMainGrid.CurrentTaskGrid.IsLoaded)
+        {
+            return;
+        }
         switch (pMainGrid.TaskTurntableGrid.CurrentTaskType())
         {
         case Task_Type.TaskType_ConvertVideo:
@@ -108,6 +114,8 @@ partial class CStausBarGrid
     {
         DateTime time;
         bool bArm = DateTime.TryParse(m_pScheduleTime.Text, out time);
+        // Only the time of day counts (a date typed with it would give a past or too far a start).
+        time = DateTime.Today + time.TimeOfDay;
 
         m_pScheduleTimer.Stop();
         m_pScheduleInfo.Text = "";

@@ -649,6 +649,11 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
         Storyboard.SetTargetProperty(pDoubleAnimation, new PropertyPath(TextBlock.FontSizeProperty));
 
         pStoryboard.Children.Add(pDoubleAnimation);
+
+        // The label's colour goes to the one of the slot it ends in.
+        Storyboard.SetTargetName(pColorAnimationUsingKeyFrames, pTextBlock.Name);
+        Storyboard.SetTargetProperty(pColorAnimationUsingKeyFrames, new PropertyPath("(0).(1)", TextBlock.ForegroundProperty, SolidColorBrush.ColorProperty));
+        pStoryboard.Children.Add(pColorAnimationUsingKeyFrames);
         pStoryboard.Begin( pTextBlock );
     }
 

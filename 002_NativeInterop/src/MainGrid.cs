@@ -232,8 +232,8 @@ internal partial class CMainGrid : CGridWrapper
 	        nRet = 1;
 
             // Returns 1 when closing is allowed and 0 when it should be blocked. Task types not
-            // listed here, and disc-utility subtasks other than OneClickCopy and Erase, fall
-            // through with the default of 1.
+            // listed here, and disc-utility subtasks other than OneClickCopy and Erase (or none yet,
+            // before the page's first Loaded made its device strip), fall through with the default of 1.
             switch (TaskTurntableGrid.CurrentTaskType())
             {
             case Task_Type.TaskType_ConvertVideo:                       // Convert Video or DVD Movie.
@@ -244,7 +244,7 @@ internal partial class CMainGrid : CGridWrapper
 		        }
 		        break;
             case Task_Type.TaskType_DiscUtility:                        // Disc Utility.
-        	    switch( CGridMgr.mainGrid._DiscUtilityGrid.DeviceListGrid.SubTaskType )
+        	    switch( CGridMgr.mainGrid._DiscUtilityGrid.DeviceListGrid?.SubTaskType )
         	    {
     	        case SubTask_Type.OneClickCopy:  
     		        // IsCanExist() true maps to 1, meaning this subtask may be cancelled.
