@@ -95,15 +95,22 @@ internal unsafe class CStubJob
             CopyStream(src, dst);
     }
 
-    public void CopyStream(Stream src, Stream dst)
+    /// <summary>
+    /// Copies to the end of src, or nLength bytes of it, advancing by each block; gives the bytes
+    /// copied.
+    /// </summary>
+    public long CopyStream(Stream src, Stream dst, long nLength = long.MaxValue)
     {
         byte[] buffer = new byte[64 * 1024];
+        long nCopied = 0;
         int nRead;
-        while (!m_bCancel && (nRead = src.Read(buffer, 0, buffer.Length)) > 0)
+        while (!m_bCancel && nCopied < nLength && (nRead = src.Read(buffer, 0, (int)Math.Min(buffer.Length, nLength - nCopied))) > 0)
         {
             dst.Write(buffer, 0, nRead);
+            nCopied += nRead;
             Advance(nRead);
         }
+        return nCopied;
     }
 
     private void Run()

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using WPFHelper;
 
 internal static unsafe partial class Module1
 {
@@ -50,11 +49,6 @@ internal static unsafe partial class Module1
     private static CDVDTaskData DVDTask
     {
         get { return s_dvdTasks[AfxGetApp()->m_eCurrentTaskType == Task_Type.Task_ConvertAVCHD ? 1 : 0]; }
-    }
-
-    private static string DVDString(int nID)
-    {
-        return CStringTable.LoadString(AfxGetResourceHandle(), nID);
     }
 
     private static long DVDSize(IEnumerable<string> files)
@@ -150,11 +144,11 @@ internal static unsafe partial class Module1
         // A folder or image that is gone (its stick unplugged) is not listed; when it was open, the
         // first source is opened instead.
         if (task.m_strHDFolder != null && Directory.Exists(task.m_strHDFolder))
-            sources.Add(new KeyValuePair<int, string>(DVDHardDiskSource, string.Format(DVDString(1783), task.m_strHDFolder)));
+            sources.Add(new KeyValuePair<int, string>(DVDHardDiskSource, string.Format(LoadShellString(1783), task.m_strHDFolder)));
         for (int i = 0; i < task.m_images.Count; i++)
         {
             if (File.Exists(task.m_images[i]))
-                sources.Add(new KeyValuePair<int, string>(DVDFirstImageSource + i, string.Format(DVDString(1784), Path.GetFileName(task.m_images[i]))));
+                sources.Add(new KeyValuePair<int, string>(DVDFirstImageSource + i, string.Format(LoadShellString(1784), Path.GetFileName(task.m_images[i]))));
         }
         int nIndex = sources.FindIndex(s => s.Key == task.m_nSource);
         if (nIndex < 0)
@@ -177,7 +171,7 @@ internal static unsafe partial class Module1
     internal static int BrowseDVDFolder(CMainDataMgr* pMgr)
     {
         CDVDTaskData task = DVDTask;
-        string strFolder = BrowseConvertFileFolder(DVDString(task.m_bAVCHD ? 1782 : 1781));
+        string strFolder = BrowseFolder(LoadShellString(task.m_bAVCHD ? 1782 : 1781));
         if (strFolder == null)
             return 0;
         task.m_strHDFolder = strFolder;
@@ -190,7 +184,7 @@ internal static unsafe partial class Module1
     {
         CDVDTaskData task = DVDTask;
         Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
-        dlg.Filter = DVDString(1780) + "|*.iso;*.img;*.bin;*.nrg;*.mdf";
+        dlg.Filter = LoadShellString(1780) + "|*.iso;*.img;*.bin;*.nrg;*.mdf";
         if (dlg.ShowDialog() != true)
             return 0;
         if (!task.m_images.Contains(dlg.FileName))
@@ -210,7 +204,7 @@ internal static unsafe partial class Module1
     {
         CDVDTaskData task = DVDTask;
         if (task.m_targets.Count == 0)
-            task.m_targets.Add(Environment.ExpandEnvironmentVariables(CStubSettings.Get("OutputFolder", "%USERPROFILE%\\Videos\\Converted")));
+            task.m_targets.Add(GetOutputFolder());
         nSel = task.m_nTarget;
         return task.m_targets;
     }
@@ -225,7 +219,7 @@ internal static unsafe partial class Module1
     {
         int nSel;
         List<string> targets = GetDVDTargets(pMgr, out nSel);
-        string strFolder = BrowseConvertFileFolder(DVDString(1790));
+        string strFolder = BrowseFolder(LoadShellString(1790));
         if (strFolder == null)
             return 0;
         if (!targets.Contains(strFolder))

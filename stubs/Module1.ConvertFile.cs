@@ -7,8 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Reflection;
-using WPFHelper;
 
 internal static unsafe partial class Module1
 {
@@ -39,9 +37,15 @@ internal static unsafe partial class Module1
     internal static CDataForConvertFile* CDataForConvertFile_ctor()
     {
         CConvertFileData data = new CConvertFileData();
-        data.m_targets.Add(Environment.ExpandEnvironmentVariables(CStubSettings.Get("OutputFolder", "%USERPROFILE%\\Videos\\Converted")));
+        data.m_targets.Add(GetOutputFolder());
         s_pConvertFileData = NewBlock<CDataForConvertFile>(data);
         return s_pConvertFileData;
+    }
+
+    /// <summary>The first destination of the convert pages: the OutputFolder setting.</summary>
+    internal static string GetOutputFolder()
+    {
+        return Environment.ExpandEnvironmentVariables(CStubSettings.Get("OutputFolder", "%USERPROFILE%\\Videos\\Converted"));
     }
 
     private static CConvertFileData ConvertFileData(CDataForConvertFile* pData)
@@ -116,23 +120,10 @@ internal static unsafe partial class Module1
         return Array.FindAll(Directory.GetFiles(strFolder), f => (ConvertFileVideoPatterns + ";").Contains("*" + Path.GetExtension(f).ToLowerInvariant() + ";"));
     }
 
-    /// <summary>A folder picked in the shell's folder dialog; null when cancelled.</summary>
-    internal static string BrowseConvertFileFolder(string strTitle)
-    {
-        Type shellType = Type.GetTypeFromProgID("Shell.Application");
-        object shell = Activator.CreateInstance(shellType);
-        // 0x41: file system folders only, in the new dialog style.
-        object folder = shellType.InvokeMember("BrowseForFolder", BindingFlags.InvokeMethod, null, shell, new object[] { (int)AfxGetMainWnd()->m_hWnd, strTitle, 0x41 });
-        if (folder == null)
-            return null;
-        object self = folder.GetType().InvokeMember("Self", BindingFlags.GetProperty, null, folder, null);
-        return (string)self.GetType().InvokeMember("Path", BindingFlags.GetProperty, null, self, null);
-    }
-
     /// <summary>Add folder: the video files of the folder the user picks, reported through pMsg.</summary>
     public static void krd(CDataForConvertFile* pData, IMessageDefine* pMsg)
     {
-        string strFolder = BrowseConvertFileFolder(CStringTable.LoadString(AfxGetResourceHandle(), 1818));
+        string strFolder = BrowseFolder(LoadShellString(1818));
         if (strFolder != null)
             AddConvertFiles(pData, VideoFilesOf(strFolder), 1, pMsg);
     }

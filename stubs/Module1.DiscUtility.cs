@@ -157,7 +157,6 @@ internal static unsafe partial class Module1
 
     private static void UnpackImage(CStubJob job, string strImage, string strTarget)
     {
-        byte[] buffer = new byte[64 * 1024];
         using (FileStream src = File.OpenRead(strImage))
         using (BinaryReader reader = new BinaryReader(src))
             while (src.Position < src.Length && !job.Cancelled)
@@ -168,14 +167,8 @@ internal static unsafe partial class Module1
                 job.Advance(src.Position - nPos);
                 Directory.CreateDirectory(Path.GetDirectoryName(strFile));
                 using (FileStream dst = File.Create(strFile))
-                    for (int nRead; nLength > 0 && !job.Cancelled; nLength -= nRead)
-                    {
-                        nRead = src.Read(buffer, 0, (int)Math.Min(buffer.Length, nLength));
-                        if (nRead == 0)
-                            throw new EndOfStreamException();
-                        dst.Write(buffer, 0, nRead);
-                        job.Advance(nRead);
-                    }
+                    if (job.CopyStream(src, dst, nLength) < nLength && !job.Cancelled)
+                        throw new EndOfStreamException();
             }
     }
 

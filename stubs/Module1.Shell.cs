@@ -58,13 +58,32 @@ internal static unsafe partial class Module1
     /// </summary>
     internal static object GetShellProperty(string strFile, string strProperty)
     {
-        Type shellType = Type.GetTypeFromProgID("Shell.Application");
-        object shell = Activator.CreateInstance(shellType);
-        object folder = shellType.InvokeMember("NameSpace", BindingFlags.InvokeMethod, null, shell, new object[] { Path.GetDirectoryName(strFile) });
-        object file = (folder == null) ? null : folder.GetType().InvokeMember("ParseName", BindingFlags.InvokeMethod, null, folder, new object[] { Path.GetFileName(strFile) });
+        object folder = ShellInvoke(NewShell(), "NameSpace", BindingFlags.InvokeMethod, Path.GetDirectoryName(strFile));
+        object file = (folder == null) ? null : ShellInvoke(folder, "ParseName", BindingFlags.InvokeMethod, Path.GetFileName(strFile));
         if (file == null)
             return null;
-        return file.GetType().InvokeMember("ExtendedProperty", BindingFlags.InvokeMethod, null, file, new object[] { strProperty });
+        return ShellInvoke(file, "ExtendedProperty", BindingFlags.InvokeMethod, strProperty);
+    }
+
+    /// <summary>A folder picked in the shell's folder dialog; null when cancelled.</summary>
+    internal static string BrowseFolder(string strTitle)
+    {
+        // 0x41: file system folders only, in the new dialog style.
+        object folder = ShellInvoke(NewShell(), "BrowseForFolder", BindingFlags.InvokeMethod, (int)AfxGetMainWnd()->m_hWnd, strTitle, 0x41);
+        if (folder == null)
+            return null;
+        return (string)ShellInvoke(ShellInvoke(folder, "Self", BindingFlags.GetProperty), "Path", BindingFlags.GetProperty);
+    }
+
+    private static object NewShell()
+    {
+        return Activator.CreateInstance(Type.GetTypeFromProgID("Shell.Application"));
+    }
+
+    /// <summary>Calls a member of a shell object (the shell and what it hands out) by name.</summary>
+    private static object ShellInvoke(object target, string strMember, BindingFlags flags, params object[] args)
+    {
+        return target.GetType().InvokeMember(strMember, flags, null, target, args);
     }
 
     /// <summary>The video's length as the shell reads it, "-" when it knows none.</summary>

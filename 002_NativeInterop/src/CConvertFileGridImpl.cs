@@ -134,7 +134,7 @@ internal partial class CConvertFileGrid
 
     protected unsafe void OnOpenDestFolder(object sender, RoutedEventArgs args)
     {
-        string strFolder = Module1.BrowseConvertFileFolder(LoadResString(1819));
+        string strFolder = Module1.BrowseFolder(LoadResString(1819));
         if (strFolder != null)
         {
             Module1.SetConvertFileTarget(m_pDataForConvertFile, strFolder);
