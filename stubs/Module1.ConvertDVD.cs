@@ -376,11 +376,14 @@ internal static unsafe partial class Module1
         return s_pDVDMgr;
     }
 
-    /// <summary>A volume coming or going: the disc page on show lists its sources again.</summary>
+    /// <summary>
+    /// A volume coming or going: the disc page on show lists its sources again (one not loaded yet
+    /// lists them when it loads).
+    /// </summary>
     public static void mht(CMainDataMgr* pMgr, uint nEventType, uint dwData)
     {
         CConvertDVDGrid page = CGridMgr.mainGrid == null ? null : CGridMgr.mainGrid.CurrentTaskGrid as CConvertDVDGrid;
-        if (page != null && (nEventType == 0x8000 || nEventType == 0x8004) && ((_DEV_BROADCAST_HDR*)dwData)->dbch_devicetype == 2)
+        if (page != null && page.IsLoaded && (nEventType == 0x8000 || nEventType == 0x8004) && ((_DEV_BROADCAST_HDR*)dwData)->dbch_devicetype == 2)
             page.RefreshSourceList();
     }
 

@@ -183,14 +183,15 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>
-    /// Converts the listed entries into the destination: files are copied, web addresses
-    /// downloaded, with the bytes as progress; false when the list is empty or another job runs.
+    /// Converts the listed entries into destination\profile (the page's own; none: the
+    /// destination): files are copied, web addresses downloaded, with the bytes as progress;
+    /// false when the list is empty or another job runs.
     /// </summary>
-    internal static bool ConvertFiles(CDataForConvertFile* pData)
+    internal static bool ConvertFiles(CDataForConvertFile* pData, string strProfile)
     {
         CConvertFileData data = ConvertFileData(pData);
         List<CConvertFileEntry> entries = new List<CConvertFileEntry>(data.m_entries);
-        string strTarget = data.m_targets[data.m_nTarget];
+        string strTarget = Path.Combine(data.m_targets[data.m_nTarget], strProfile ?? "");
         return entries.Count > 0 && CStubJob.Start(GetConvertFilesSize(pData), job =>
         {
             Directory.CreateDirectory(strTarget);

@@ -237,7 +237,6 @@ internal static unsafe partial class Module1
     }
 
     private static int s_nProfileId;
-    private static bool s_bSchedule;
 
     /// <summary>The profile (and so the output type) the next job uses.</summary>
     public static void mgx(CMainDataMgr* pMgr, int nProfileId, bool bUpdate)
@@ -250,10 +249,9 @@ internal static unsafe partial class Module1
         return s_nProfileId;
     }
 
-    /// <summary>Sets whether a scheduled start is still waiting.</summary>
+    /// <summary>Whether a scheduled start is waiting: the status bar's timer holds it, the stand-in keeps none.</summary>
     public static void mie(CMainDataMgr* pMgr, bool bSchedule)
     {
-        s_bSchedule = bSchedule;
     }
 
     /// <summary>Nonzero while a job runs, so a scheduled start does not begin another.</summary>

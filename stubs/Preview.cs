@@ -1,6 +1,6 @@
 // Stand-in for the native video preview: the renderer window (CPreviewWnd) and the preview's data
-// (CDataForPreview). Both blocks share one CPreviewState: play, pause or stop, position, volume,
-// mute, the start of the video cut, title and chapter. The window is the plain child window the
+// (CDataForPreview). Both blocks share one CPreviewState: play, pause or stop, the video and its
+// position, volume, mute and the start of the video cut. The window is the plain child window the
 // preview host creates; it shows that state as text and decodes nothing. What it plays is the
 // data manager's current video (Module1.GetCurrentVideo); full screen shows it in the machine's
 // player.
@@ -13,25 +13,23 @@ internal class CPreviewState
     public IntPtr m_hWnd;
     /// 0 stopped, 1 playing, 2 paused.
     public int m_nPlay;
+    /// The video the position is of.
+    public string m_strVideo;
     /// Position on the 0..100 scale of the playback slider.
     public int m_nPos;
     public int m_nVolume = 100;
     public int m_bMute;
     public int m_nLoopStart;
-    public int m_nTitle;
-    public int m_nChapter;
 
     [DllImport("user32.dll", CharSet = CharSet.Unicode)]
     private static extern bool SetWindowTextW(IntPtr hWnd, string lpString);
 
-    /// <summary>The window shows the state, the video, its title and chapter (a DVD's) and the sound.</summary>
+    /// <summary>The window shows the state, the video (a DVD's title by its first file) and the sound.</summary>
     public void Show()
     {
         int nType;
         string strVideo = Module1.GetCurrentVideo(out nType);
         string str = Module1.LoadShellString(1743 + m_nPlay) + "  " + Path.GetFileName(strVideo ?? "") + "  " + m_nPos + "%  ";
-        if (nType == 0 && strVideo != null)
-            str += string.Format(Module1.LoadShellString(1748), m_nTitle, m_nChapter) + "  ";
         str += (m_bMute != 0) ? Module1.LoadShellString(1747) : Module1.LoadShellString(1746) + " " + m_nVolume;
         SetWindowTextW(m_hWnd, str);
     }
@@ -66,7 +64,7 @@ internal unsafe struct CPreviewWnd
     public void SetAudioVolume(int nVolume) { State.m_nVolume = nVolume; State.Show(); }
     public int IsAudioMute() { return State.m_bMute; }
 
-    /// <summary>The current video's type: 0 DVD, 1 AVCHD (VC-1), 2 a video file.</summary>
+    /// <summary>The current video's type: 0 DVD, 1 a stream (AVCHD's VC-1, a video file).</summary>
     public int GetSourceType()
     {
         int nType;
@@ -89,16 +87,26 @@ internal unsafe struct CDataForPreview
         get { fixed (CDataForPreview* p = &this) return Module1.GetState<CPreviewState>(p); }
     }
 
+    /// <summary>The current video at the state and position; with no video it stays stopped.</summary>
     private void Set(int nPlay, int nPos)
     {
-        State.m_nPlay = nPlay;
+        int nType;
+        State.m_strVideo = Module1.GetCurrentVideo(out nType);
+        State.m_nPlay = (State.m_strVideo == null) ? 0 : nPlay;
         State.m_nPos = nPos;
         State.Show();
     }
 
+    /// <summary>The position reached in the current video; a video picked since starts at 0.</summary>
+    private int CurPos()
+    {
+        int nType;
+        return (Module1.GetCurrentVideo(out nType) == State.m_strVideo) ? State.m_nPos : 0;
+    }
+
     public int IsPlaying() { return (State.m_nPlay == 1) ? 1 : 0; }
-    public void PlayCur() { Set(1, State.m_nPos); }
-    public void PauseCur() { Set((State.m_nPlay == 1) ? 2 : State.m_nPlay, State.m_nPos); }
+    public void PlayCur() { Set(1, CurPos()); }
+    public void PauseCur() { Set((State.m_nPlay == 1) ? 2 : State.m_nPlay, CurPos()); }
     public void StopCur() { Set(0, 0); }
     public void SetCurVC1Pos(int nPos) { Set(State.m_nPlay, nPos); }
     public void SetCurPosition(int nPos) { Set(State.m_nPlay, nPos); }
@@ -117,13 +125,11 @@ internal unsafe struct CDataForPreview
         Module1.SetString(strFileName, Module1.GetCurrentVideo(out *pnVideoType));
     }
 
-    /// <summary>The current video becomes of that type, at the title and chapter, from its start.</summary>
+    /// <summary>The current video becomes of that type, from its start.</summary>
     public void SetCurTypeTitleAndChapter(int nVideoType, int nCurTitle, int nCurChapter)
     {
         int nType;
         Module1.SetCurrentVideo(Module1.GetCurrentVideo(out nType), nVideoType);
-        State.m_nTitle = nCurTitle;
-        State.m_nChapter = nCurChapter;
         Set(State.m_nPlay, 0);
     }
 
@@ -137,11 +143,9 @@ internal unsafe struct CDataForPreview
         Set(State.m_nPlay, bLeftDrag ? nLeftPos : nRightPos);
     }
 
-    /// <summary>The disc's navigator: its menu (title 0) plays from the start.</summary>
+    /// <summary>The disc's navigator: the current video plays from its start.</summary>
     public void OnNavigator(CPoint pt)
     {
-        State.m_nTitle = 0;
-        State.m_nChapter = 0;
         Set(1, 0);
     }
 }

@@ -150,8 +150,8 @@ internal partial class CConvertFileGrid
         {
             return;
         }
-        // Video type 2: a file, neither a DVD (0) nor VC-1 (1).
-        Module1.SetCurrentVideo(Module1.GetConvertFile(m_pDataForConvertFile, m_pListBoxView.Items.IndexOf(args.AddedItems[0])), 2);
+        // Video type 1: a file plays and seeks as a stream (VC-1), not as a DVD (0).
+        Module1.SetCurrentVideo(Module1.GetConvertFile(m_pDataForConvertFile, m_pListBoxView.Items.IndexOf(args.AddedItems[0])), 1);
         CGridMgr.mainGrid.PreviewGrid.SetPlayBtnEnableOrNot(true);
         CGridMgr.mainGrid.PreviewGrid.OnPlayFile();
     }
@@ -186,11 +186,12 @@ internal partial class CConvertFileGrid
 
     /// <summary>
     /// Starts the page's job (status bar start): the listed entries are converted into the chosen
-    /// destination; true when it runs.
+    /// destination's folder of the profile this page shows; true when it runs.
     /// </summary>
     public unsafe bool BeginBurn()
     {
+        ComboBoxItem profile = (ComboBoxItem)m_pComboProfile.SelectedItem;
         StopPlay();
-        return Module1.ConvertFiles(m_pDataForConvertFile);
+        return Module1.ConvertFiles(m_pDataForConvertFile, (profile == null) ? null : (string)profile.Content);
     }
 }

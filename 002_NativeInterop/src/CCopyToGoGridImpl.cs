@@ -5,8 +5,8 @@ using System.Windows.Controls;
 
 internal partial class CCopyToGoGrid
 {
-    /// <summary>The preview's source type of a video file (0 is a DVD, 1 VC-1).</summary>
-    private const int VideoTypeFile = 2;
+    /// <summary>The preview's source type of a video file: 1, a stream as VC-1 is (0 is a DVD).</summary>
+    private const int VideoTypeFile = 1;
 
     public unsafe CCopyToGoGrid(string pStrName) : base(pStrName)
     {
@@ -56,6 +56,7 @@ internal partial class CCopyToGoGrid
     private unsafe void FillListView()
     {
         void* pMgr = (m_nFilterType == 1) ? (void*)m_pPSPMgr : m_pITunesDBMgr;
+        SetItemNames();
         m_pListView.Items.Clear();
         m_nCurPlayIndex = -1;
         foreach (CCopyToGoItem item in Module1.GetCopyToGoItems(m_CopyToGoList))
@@ -79,6 +80,15 @@ internal partial class CCopyToGoGrid
         }
         Module1.nqa(m_CopyToGoList);
         UpdateDiscSpaceBar();
+    }
+
+    /// <summary>The names typed in the rows become the native list's, so a rebuild or a copy keeps them.</summary>
+    private unsafe void SetItemNames()
+    {
+        foreach (CTG_ListViewItem item in m_pListView.Items)
+        {
+            Module1.SetCopyToGoName(m_CopyToGoList, item.ItemData, item.editBox.Text);
+        }
     }
 
     /// <summary>The list, the targets and the delete button take no input while a copy runs.</summary>
@@ -211,10 +221,7 @@ internal partial class CCopyToGoGrid
     public unsafe bool BeginCopy()
     {
         ComboBoxItem target = (ComboBoxItem)m_pcmbTarget.SelectedItem;
-        foreach (CTG_ListViewItem item in m_pListView.Items)
-        {
-            Module1.SetCopyToGoName(m_CopyToGoList, item.ItemData, item.editBox.Text);
-        }
+        SetItemNames();
         m_bRuning = target != null && Module1.StartCopyToGo(m_CopyToGoList, (string)target.Content);
         if (!m_bRuning)
         {

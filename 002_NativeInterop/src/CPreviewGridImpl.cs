@@ -73,8 +73,8 @@ partial class CPreviewGrid
         int nIndex = (int)((MenuItem)sender).Tag - 1;
         NativeInterop.PointerPairOps* strPath = Module1.NewString();
         CGridMgr.mainGrid.CopyToGoGrid.GetVideoPath(nIndex, strPath);
-        // 2: a video file.
-        Module1.SetCurrentVideo(Module1.GetString(strPath), 2);
+        // 1: a video file plays and seeks as a stream.
+        Module1.SetCurrentVideo(Module1.GetString(strPath), 1);
         Module1.jqj(strPath, 1);
         CGridMgr.mainGrid.CopyToGoGrid.SetHightLights(nIndex);
         OnPlayFile();

@@ -165,8 +165,9 @@ partial class CStausBarGrid
     }
 
     /// <summary>
-    /// The settings button (the schedule) shows on the convert pages, the ones with a scheduled
-    /// start, and not while the button cancels a job; with it goes an open schedule panel.
+    /// The settings button (the schedule) shows, enabled whatever One Click Copy's output made it,
+    /// on the convert pages, the ones with a scheduled start, and not while the button cancels a
+    /// job; with it goes an open schedule panel.
     /// </summary>
     protected void ChangePropertyBtnStyle()
     {
@@ -175,7 +176,11 @@ partial class CStausBarGrid
                                     eTask == Task_Type.TaskType_ConvertFile);
 
         m_pSettingBtn.Visibility = bShow ? Visibility.Visible : Visibility.Hidden;
-        if (!bShow)
+        if (bShow)
+        {
+            EnablePropertyBtn(true);
+        }
+        else
         {
             m_bShowSchedule = false;
             m_pSchedleGrid.Visibility = Visibility.Collapsed;
