@@ -46,7 +46,7 @@ namespace WPFHelper
         {
             m_strXamlName = pStrName;
             m_hResInstance = hResInstance;
-            LoadXaml(WPFHelperSetting.xamlPath + pStrName + ".xaml");
+            LoadXaml(System.IO.Path.Combine(WPFHelperSetting.xamlPath, pStrName + ".xaml"));
             PrepareResource();
             PrepareEventHanlder();
         }
@@ -76,7 +76,7 @@ namespace WPFHelper
             ParserContext context = new ParserContext();
             // Relative image and resource paths in the markup resolve against xamlPath, so
             // xamlPath must be set before any layout loads.
-            context.BaseUri = new Uri(WPFHelperSetting.xamlPath);
+            context.BaseUri = new Uri(WPFHelperSetting.xamlPath.TrimEnd('\\', '/') + "\\");
 
             Grid newXamlContent = (Grid)WPFObjectCreator.CreateFromFile(pStrXaml, context);
 
@@ -794,8 +794,15 @@ namespace WPFHelper
             if (stream == null)
                 return null;
 
-            object objRoot = System.Windows.Markup.XamlReader.Load(stream, content);
-            stream.Close();
+            object objRoot;
+            try
+            {
+                objRoot = System.Windows.Markup.XamlReader.Load(stream, content);
+            }
+            finally
+            {
+                stream.Close();
+            }
 
             return objRoot;
         }

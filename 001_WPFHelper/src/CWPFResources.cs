@@ -48,7 +48,7 @@ namespace WPFHelper
                 if (File.Exists(strFile))
                 {
                     ParserContext context = new ParserContext();
-                    context.BaseUri = new Uri(WPFHelperSetting.xamlPath);
+                    context.BaseUri = new Uri(WPFHelperSetting.xamlPath.TrimEnd('\\', '/') + "\\");
                     dic = (ResourceDictionary)WPFObjectCreator.CreateFromFile(strFile, context);
                 }
                 m_pResDicCollections.Add(dic);

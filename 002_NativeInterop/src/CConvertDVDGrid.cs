@@ -18,7 +18,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   private const int FitOneDiscOffset = 308;
   /// <summary>
   /// The fit-to-one-disc flag is stored per output mode: modes 0 and 22 use FitOneDiscOffset, modes
-  /// 4 and 1565 use this slot, mode 6 uses FitOneDiscOffsetMode6.
+  /// 3 and 4 use this slot, mode 6 uses FitOneDiscOffsetMode6.
   /// </summary>
   private const int FitOneDiscOffsetMode4 = 312;
   private const int FitOneDiscOffsetMode6 = 316;
@@ -467,8 +467,8 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       case 22:
         *(int*) ((byte*) backupMgrPtr + FitOneDiscOffset) = bFitOneDisc;
         break;
+      case 3:
       case 4:
-      case 1565:
         *(int*) ((byte*) backupMgrPtr + FitOneDiscOffsetMode4) = bFitOneDisc;
         break;
       case 6:

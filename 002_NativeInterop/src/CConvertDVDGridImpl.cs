@@ -275,8 +275,8 @@ internal partial class CConvertDVDGrid
             case 0:
             case 22:
                 return *(int*) ((byte*) backupMgrPtr + FitOneDiscOffset);
+            case 3:
             case 4:
-            case 1565:
                 return *(int*) ((byte*) backupMgrPtr + FitOneDiscOffsetMode4);
             case 6:
                 return *(int*) ((byte*) backupMgrPtr + FitOneDiscOffsetMode6);

@@ -713,6 +713,7 @@ internal partial class CMainGrid : CGridWrapper
     }
  }
 
+ [StructLayout(LayoutKind.Sequential, Size = 28)]
  internal struct ResourceSlot
  {
     public unsafe static void CopyFrom(

@@ -267,7 +267,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     protected unsafe int EraseTarget(int bFullErase)
     {
         int result;
-        int num = Module1.jno(Module1.jia(m_pBurnMgr), 0);
+        int num = Module1.jno(Module1.jia(m_pBurnMgr), bFullErase);
         if (num < 0)
         {
             MB_ERR(1048u, 1027u);
