@@ -20,8 +20,8 @@ public class StringTableTests
     public void EveryLanguageHoldsEveryIdTheCodeLoads()
     {
         string root = RepoRoot();
-        string langDir = Path.Combine(root, "002_NativeInterop", "xaml", "Lang");
-        var sources = Directory.GetFiles(Path.Combine(root, "002_NativeInterop", "src"), "*.cs")
+        string langDir = Path.Combine(root, "NativeInterop", "xaml", "Lang");
+        var sources = Directory.GetFiles(Path.Combine(root, "NativeInterop", "src"), "*.cs")
             .Concat(Directory.GetFiles(Path.Combine(root, "stubs"), "*.cs"));
         var loaded = sources.SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Load(?:Res|Shell)String\((\d+)\)|MB_ERR\((\d+)u?, (\d+)u?\)")
             .Cast<Match>().SelectMany(m => m.Groups.Cast<Group>().Skip(1).Where(g => g.Success).Select(g => int.Parse(g.Value))))
