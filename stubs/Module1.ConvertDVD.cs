@@ -121,7 +121,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Deleting destructor of the page's message object.</summary>
-    public static void jrt(CMessageDVDInfo* pMsg, uint nFlags)
+    public static void CMessageDVDInfo_delDtor(CMessageDVDInfo* pMsg, uint nFlags)
     {
         if ((nFlags & 1) != 0)
             delete(pMsg);
@@ -131,7 +131,7 @@ internal static unsafe partial class Module1
     /// Lists the sources to the message's page: drives (id = letter), the hard disk folder (24),
     /// images (1000 + n); the open source is selected, or the first is opened when it is gone.
     /// </summary>
-    public static void mgd(CMainDataMgr* pMgr, IMessageDefine* pMsg)
+    public static void ListDVDSources(CMainDataMgr* pMgr, IMessageDefine* pMsg)
     {
         CDVDTaskData task = DVDTask;
         CConvertDVDGrid page = GetState<CConvertDVDGrid>(pMsg);
@@ -180,7 +180,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Add image: an image file the user picks joins the sources; 0 when cancelled.</summary>
-    public static int mfz(CMainDataMgr* pMgr, IMessageDefine* pMsg)
+    public static int AddDVDImage(CMainDataMgr* pMgr, IMessageDefine* pMsg)
     {
         CDVDTaskData task = DVDTask;
         Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
@@ -193,7 +193,7 @@ internal static unsafe partial class Module1
         return 1;
     }
 
-    /// <summary>The image mfz picked is opened as the source, as if in a virtual drive.</summary>
+    /// <summary>The image AddDVDImage picked is opened as the source, as if in a virtual drive.</summary>
     internal static void MountDVDImage(CMainDataMgr* pMgr)
     {
         OpenDVDSource(DVDTask, DVDTask.m_nImage);
@@ -215,7 +215,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Browse target: the folder the user picks becomes the current destination.</summary>
-    public static int mfx(CMainDataMgr* pMgr, int nFlag)
+    public static int BrowseDVDTarget(CMainDataMgr* pMgr, int nFlag)
     {
         int nSel;
         List<string> targets = GetDVDTargets(pMgr, out nSel);
@@ -229,7 +229,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Sets the scope; customize (1152), chosen or reset, starts with no title checked.</summary>
-    public static void mgh(CMainDataMgr* pMgr, uint nScope)
+    public static void SetDVDScope(CMainDataMgr* pMgr, uint nScope)
     {
         CDVDTaskData task = DVDTask;
         task.m_nScope = nScope;
@@ -238,13 +238,13 @@ internal static unsafe partial class Module1
         ChooseDVDFiles(task);
     }
 
-    public static uint mgo(CMainDataMgr* pMgr)
+    public static uint GetDVDScope(CMainDataMgr* pMgr)
     {
         return DVDTask.m_nScope;
     }
 
     /// <summary>Reset: the preview goes back to the main movie.</summary>
-    public static void mhs(CMainDataMgr* pMgr)
+    public static void ResetDVDPreview(CMainDataMgr* pMgr)
     {
         PreviewDVDTitle(pMgr, DVDTask.m_nMainTitle);
     }
@@ -258,7 +258,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The number of titles of the open source.</summary>
-    public static int mfp(CMainDataMgr* pMgr)
+    public static int GetDVDTitleCount(CMainDataMgr* pMgr)
     {
         return DVDTask.m_titles.Count;
     }
@@ -288,24 +288,24 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>1 when the output keeps the disc menu: a DVD (output mode 0).</summary>
-    public static int mgu(CMainDataMgr* pMgr)
+    public static int CanKeepDVDMenu(CMainDataMgr* pMgr)
     {
         return pMgr->m_pBackupMgr->m_nOutputMode == 0 ? 1 : 0;
     }
 
-    /// <summary>Keeps or drops the menus; mgm applies it.</summary>
-    public static void mgn(CMainDataMgr* pMgr, bool bChecked)
+    /// <summary>Keeps or drops the menus; ApplyDVDMenu applies it.</summary>
+    public static void KeepDVDMenu(CMainDataMgr* pMgr, bool bChecked)
     {
         DVDTask.m_bMenu = bChecked;
     }
 
-    public static void mgm(CMainDataMgr* pMgr)
+    public static void ApplyDVDMenu(CMainDataMgr* pMgr)
     {
         ChooseDVDFiles(DVDTask);
     }
 
     /// <summary>Nonzero for a title with no data: nothing to copy, its row is left as it is.</summary>
-    public static int mgq(CMainDataMgr* pMgr, uint nTitle)
+    public static int IsDVDTitleEmpty(CMainDataMgr* pMgr, uint nTitle)
     {
         return DVDTask.m_titles[(int)nTitle - 1].m_nSize == 0 ? 1 : 0;
     }
@@ -314,7 +314,7 @@ internal static unsafe partial class Module1
     /// Title nTitle's state by scope; in customize a title the user checked gets a state beyond the
     /// three, which the tree shows checked and still editable.
     /// </summary>
-    public static CustomControls.CheckState mgj(CMainDataMgr* pMgr, int nTitle)
+    public static CustomControls.CheckState GetDVDTitleState(CMainDataMgr* pMgr, int nTitle)
     {
         CDVDTaskData task = DVDTask;
         if (task.m_nScope == 1150U)
@@ -325,51 +325,51 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The tree's states are set: the chosen files are taken again.</summary>
-    public static void mhe(CMainDataMgr* pMgr)
+    public static void ApplyDVDTitleStates(CMainDataMgr* pMgr)
     {
         ChooseDVDFiles(DVDTask);
     }
 
     /// <summary>Device and DivX outputs (modes 3, 6): the chosen files are taken again.</summary>
-    public static void ngk(CBackupMgr* pBackupMgr)
+    public static void UpdateOutputFiles(CBackupMgr* pBackupMgr)
     {
         ChooseDVDFiles(DVDTask);
     }
 
-    /// <summary>Plans the output: the chosen files' size in MB, which mhd/mhf/mhg split into discs.</summary>
-    public static void ngl(CBackupMgr* pBackupMgr)
+    /// <summary>Plans the output: the chosen files' size in MB, which GetDiscSize/GetDiscCount/GetDiscUsedSize split into discs.</summary>
+    public static void PlanOutputSize(CBackupMgr* pBackupMgr)
     {
         DVDTask.m_nSourceMB = (int)((DVDSize(DVDTask.m_chosen) + DVDMegaByte - 1) / DVDMegaByte);
     }
 
     /// <summary>A full disc: the target size in MB.</summary>
-    public static int mhd(CMainDataMgr* pMgr)
+    public static int GetDiscSize(CMainDataMgr* pMgr)
     {
         return pMgr->m_pBackupMgr->m_nTargetSize;
     }
 
     /// <summary>The number of discs the planned size fills (at least one).</summary>
-    public static int mhf(CMainDataMgr* pMgr)
+    public static int GetDiscCount(CMainDataMgr* pMgr)
     {
-        int nDisc = mhd(pMgr);
+        int nDisc = GetDiscSize(pMgr);
         return nDisc > 0 ? Math.Max(1, (DVDTask.m_nSourceMB + nDisc - 1) / nDisc) : 1;
     }
 
     /// <summary>MB on disc nIndex (1-based): the discs before the last are full.</summary>
-    public static int mhg(CMainDataMgr* pMgr, int nIndex)
+    public static int GetDiscUsedSize(CMainDataMgr* pMgr, int nIndex)
     {
-        int nDisc = mhd(pMgr);
-        return nIndex < mhf(pMgr) ? nDisc : DVDTask.m_nSourceMB - nDisc * (nIndex - 1);
+        int nDisc = GetDiscSize(pMgr);
+        return nIndex < GetDiscCount(pMgr) ? nDisc : DVDTask.m_nSourceMB - nDisc * (nIndex - 1);
     }
 
     /// <summary>Nonzero while a source is open.</summary>
-    public static int jqr(CBackupMgr* pBackupMgr)
+    public static int IsDVDSourceOpen(CBackupMgr* pBackupMgr)
     {
         return DVDTask.m_nSource != -1 ? 1 : 0;
     }
 
     /// <summary>The backup manager's disc reader.</summary>
-    public static CDVDMgr* jqq(CBackupMgr* pBackupMgr)
+    public static CDVDMgr* GetDVDMgr(CBackupMgr* pBackupMgr)
     {
         if (s_pDVDMgr == null)
             s_pDVDMgr = (CDVDMgr*)@new((uint)sizeof(CDVDMgr));
@@ -380,14 +380,14 @@ internal static unsafe partial class Module1
     /// A volume coming or going: the disc page on show lists its sources again (one not loaded yet
     /// lists them when it loads).
     /// </summary>
-    public static void mht(CMainDataMgr* pMgr, uint nEventType, uint dwData)
+    public static void NotifyDeviceChange(CMainDataMgr* pMgr, uint nEventType, uint dwData)
     {
         CConvertDVDGrid page = CGridMgr.mainGrid == null ? null : CGridMgr.mainGrid.CurrentTaskGrid as CConvertDVDGrid;
         if (page != null && page.IsLoaded && (nEventType == 0x8000 || nEventType == 0x8004) && ((_DEV_BROADCAST_HDR*)dwData)->dbch_devicetype == 2)
             page.RefreshSourceList();
     }
 
-    /// <summary>Copies the chosen files into destination\profile (mgx); 0 when none or a job runs.</summary>
+    /// <summary>Copies the chosen files into destination\profile (SetProfileId); 0 when none or a job runs.</summary>
     internal static int StartDVDJob(CMainDataMgr* pMgr)
     {
         CDVDTaskData task = DVDTask;
@@ -396,8 +396,8 @@ internal static unsafe partial class Module1
         string strDir = GetDVDTargets(pMgr, out nSel)[nSel];
         if (files.Length == 0)
             return 0;
-        if (GetProfileId() < (int)jrw(pMgr->m_pProfileList + 28))
-            strDir = Path.Combine(strDir, GetProfileName(nae(pMgr->m_pProfileList + 24, GetProfileId())));
+        if (GetProfileId() < (int)GetProfileCount(pMgr->m_pProfileList + 28))
+            strDir = Path.Combine(strDir, GetProfileName(GetProfile(pMgr->m_pProfileList + 24, GetProfileId())));
         return CStubJob.Start(DVDSize(files), job =>
         {
             foreach (string strFile in files)

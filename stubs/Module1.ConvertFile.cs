@@ -59,7 +59,7 @@ internal static unsafe partial class Module1
         return NewBlock<CMessageInfo>(onEntryAdded);
     }
 
-    public static void kpl(CDataForConvertFile* pData, uint nFlags)
+    public static void CDataForConvertFile_delDtor(CDataForConvertFile* pData, uint nFlags)
     {
         if (s_pConvertFileData == pData)
             s_pConvertFileData = null;
@@ -67,21 +67,21 @@ internal static unsafe partial class Module1
             delete(pData);
     }
 
-    public static void kpm(CMessageInfo* pMsg, uint nFlags)
+    public static void CMessageInfo_delDtor(CMessageInfo* pMsg, uint nFlags)
     {
         if ((nFlags & 1) != 0)
             delete(pMsg);
     }
 
     /// <summary>The message object the entries added to the list are reported through.</summary>
-    public static void krw(CDataForConvertFile* pData, IMessageDefine* pMsg)
+    public static void SetConvertFileMessage(CDataForConvertFile* pData, IMessageDefine* pMsg)
     {
         ConvertFileData(pData).m_pMsg = pMsg;
     }
 
     /// <summary>
     /// Adds files, the video files of folders and web addresses (sized by their server), each
-    /// reported through the message object krw set.
+    /// reported through the message object SetConvertFileMessage set.
     /// </summary>
     internal static void AddConvertFiles(CDataForConvertFile* pData, string[] paths)
     {
@@ -121,7 +121,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Add folder: the video files of the folder the user picks, reported through pMsg.</summary>
-    public static void krd(CDataForConvertFile* pData, IMessageDefine* pMsg)
+    public static void AddConvertFolder(CDataForConvertFile* pData, IMessageDefine* pMsg)
     {
         string strFolder = BrowseFolder(LoadShellString(1818));
         if (strFolder != null)
@@ -129,25 +129,25 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The list position of the entry with the id; -1 when none has it.</summary>
-    public static int ksl(CDataForConvertFile* pData, int nId)
+    public static int FindConvertFile(CDataForConvertFile* pData, int nId)
     {
         return ConvertFileData(pData).m_entries.FindIndex(entry => entry.m_nId == nId);
     }
 
-    public static void krg(CDataForConvertFile* pData, int nIndex)
+    public static void RemoveConvertFile(CDataForConvertFile* pData, int nIndex)
     {
         ConvertFileData(pData).m_entries.RemoveAt(nIndex);
     }
 
     /// <summary>Removes the entries at the positions, given in descending order so each stays valid.</summary>
-    public static void krq(CDataForConvertFile* pData, int nCount, int* pIndices)
+    public static void RemoveConvertFiles(CDataForConvertFile* pData, int nCount, int* pIndices)
     {
         for (int i = 0; i < nCount; i++)
-            krg(pData, pIndices[i]);
+            RemoveConvertFile(pData, pIndices[i]);
     }
 
     /// <summary>Reads the listed files' sizes again (a file gone counts 0; web addresses keep theirs).</summary>
-    public static void mip(CMainDataMgr* pMgr)
+    public static void UpdateConvertFileSizes(CMainDataMgr* pMgr)
     {
         foreach (CConvertFileEntry entry in ConvertFileData(s_pConvertFileData).m_entries)
             if (entry.m_nKind != 2)

@@ -86,13 +86,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Checks or unchecks the item.</summary>
-    public static void npk(CCopyToGoList* pList, int nItem, int bChecked)
+    public static void CheckCopyToGoItem(CCopyToGoList* pList, int nItem, int bChecked)
     {
         FindCopyToGoItem(pList, nItem).m_bChecked = bChecked != 0;
     }
 
     /// <summary>Recomputes the total size of the checked items.</summary>
-    public static void nqa(CCopyToGoList* pList)
+    public static void UpdateCopyToGoCheckedSize(CCopyToGoList* pList)
     {
         CCopyToGoListData list = GetState<CCopyToGoListData>(pList);
         list.m_nCheckedSize = 0;
@@ -101,7 +101,7 @@ internal static unsafe partial class Module1
                 list.m_nCheckedSize += item.m_nSize;
     }
 
-    /// <summary>The total nqa computed last.</summary>
+    /// <summary>The total UpdateCopyToGoCheckedSize computed last.</summary>
     internal static long GetCopyToGoCheckedSize(CCopyToGoList* pList)
     {
         return GetState<CCopyToGoListData>(pList).m_nCheckedSize;
@@ -113,7 +113,7 @@ internal static unsafe partial class Module1
     /// </summary>
     internal static bool StartCopyToGo(CCopyToGoList* pList, string strFolder)
     {
-        nqa(pList);
+        UpdateCopyToGoCheckedSize(pList);
         List<CCopyToGoItem> items = GetCopyToGoItems(pList).FindAll(item => item.m_bChecked);
         return items.Count > 0 && CStubJob.Start(GetCopyToGoCheckedSize(pList), job =>
         {

@@ -33,22 +33,22 @@ internal static unsafe partial class Module1
     /// <summary>Destructs the burn manager (frees its drive manager); the caller deletes the block.</summary>
     public static void CBurnManager_dtor(CBurnManager* p)
     {
-        delete(jia(p));
+        delete(GetDrvManager(p));
     }
 
-    public static CDrvManager* jia(CBurnManager* pBurnMgr)
+    public static CDrvManager* GetDrvManager(CBurnManager* pBurnMgr)
     {
         return *(CDrvManager**)pBurnMgr;
     }
 
     /// <summary>The source drive's index (-1: none, the source is an image file).</summary>
-    public static int jmz(CDrvManager* pDrvMgr)
+    public static int GetSourceDrive(CDrvManager* pDrvMgr)
     {
         return GetState<CStubDrives>(pDrvMgr).m_nSource;
     }
 
     /// <summary>The target drive's index.</summary>
-    public static int jmx(CDrvManager* pDrvMgr)
+    public static int GetTargetDrive(CDrvManager* pDrvMgr)
     {
         return GetState<CStubDrives>(pDrvMgr).m_nTarget;
     }
@@ -74,9 +74,9 @@ internal static unsafe partial class Module1
     /// Starts erasing the target drive: quick deletes its top-level entries, full deletes every
     /// file one by one, then the folders. -1 when another job runs.
     /// </summary>
-    public static int jno(CDrvManager* pDrvMgr, int bFullErase)
+    public static int EraseDisc(CDrvManager* pDrvMgr, int bFullErase)
     {
-        string strDrive = GetState<CStubDrives>(pDrvMgr).m_drives[jmx(pDrvMgr)];
+        string strDrive = GetState<CStubDrives>(pDrvMgr).m_drives[GetTargetDrive(pDrvMgr)];
         string[] entries = ListFiles(strDrive, bFullErase != 0);
         CStubJob job = CStubJob.Start(entries.Length, j =>
         {
@@ -95,9 +95,10 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>
-    /// Starts copying the source (drive jmz, or the image file strSourceImage) nCopies times onto
-    /// the target (drive jmx, or the image file strTargetImage): drive to drive copies the files,
-    /// drive to image packs them, image to drive unpacks them, image to image copies the file.
+    /// Starts copying the source (drive GetSourceDrive, or the image file strSourceImage) nCopies
+    /// times onto the target (drive GetTargetDrive, or the image file strTargetImage): drive to drive
+    /// copies the files, drive to image packs them, image to drive unpacks them, image to image copies
+    /// the file.
     /// -1 when another job runs.
     /// </summary>
     internal static int StartDiscCopy(CDrvManager* pDrvMgr, string strSourceImage, string strTargetImage, int nCopies)
@@ -173,7 +174,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Constructs the date in place as the current time.</summary>
-    public static COleDateTime* jpg(COleDateTime* p)
+    public static COleDateTime* COleDateTime_ctor(COleDateTime* p)
     {
         p->m_dt = DateTime.Now.ToOADate();
         p->m_status = 0;
@@ -181,7 +182,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Constructs the span in place as zero.</summary>
-    public static COleDateTimeSpan* jpc(COleDateTimeSpan* p)
+    public static COleDateTimeSpan* COleDateTimeSpan_ctor(COleDateTimeSpan* p)
     {
         p->m_span = 0;
         p->m_status = 0;

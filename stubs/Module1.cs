@@ -38,12 +38,12 @@ internal static unsafe partial class Module1
         Marshal.FreeHGlobal((IntPtr)p);
     }
 
-    public static void* ngd(uint nSize)
+    public static void* new_array(uint nSize)
     {
         return @new(nSize);
     }
 
-    public static void ncc(void* p)
+    public static void delete_array(void* p)
     {
         delete(p);
     }
@@ -111,19 +111,19 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Reads the 32-bit value at the address, e.g. the profile count.</summary>
-    public static uint jrw(int nAddress)
+    public static uint GetProfileCount(int nAddress)
     {
         return *(uint*)nAddress;
     }
 
     /// <summary>Entry i of the pointer array whose address is stored at nAddress.</summary>
-    public static CIMCProfile* nae(int nAddress, int nIndex)
+    public static CIMCProfile* GetProfile(int nAddress, int nIndex)
     {
         return ((CIMCProfile**)*(int*)nAddress)[nIndex];
     }
 
     /// <summary>Marks the profile selected or not.</summary>
-    public static void mzz(CIMCProfile* pProfile, bool bSelected)
+    public static void SelectProfile(CIMCProfile* pProfile, bool bSelected)
     {
         pProfile->m_bSelected = bSelected ? 1 : 0;
     }
@@ -196,13 +196,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>0: picking a device refreshes the convert file page.</summary>
-    public static int mkb(CDVDCopyApp* pApp)
+    public static int IsConvertFileTargetFixed(CDVDCopyApp* pApp)
     {
         return CStubSettings.GetInt("ConvertFileFixedTarget", 0);
     }
 
     /// <summary>Nonzero: picking a device refreshes the convert AVCHD page.</summary>
-    public static int mjz(CDVDCopyApp* pApp)
+    public static int IsConvertAVCHDEnabled(CDVDCopyApp* pApp)
     {
         return CStubSettings.GetInt("ConvertAVCHDEnabled", 1);
     }
@@ -217,7 +217,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Deleting destructor of the status block.</summary>
-    public static void lzl(CBurningStatusInfo* p, uint nFlags)
+    public static void CBurningStatusInfo_delDtor(CBurningStatusInfo* p, uint nFlags)
     {
         if (CStubJob.Status == p)
             CStubJob.Status = null;
@@ -239,7 +239,7 @@ internal static unsafe partial class Module1
     private static int s_nProfileId;
 
     /// <summary>The profile (and so the output type) the next job uses.</summary>
-    public static void mgx(CMainDataMgr* pMgr, int nProfileId, bool bUpdate)
+    public static void SetProfileId(CMainDataMgr* pMgr, int nProfileId, bool bUpdate)
     {
         s_nProfileId = nProfileId;
     }
@@ -250,18 +250,18 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Whether a scheduled start is waiting: the status bar's timer holds it, the stand-in keeps none.</summary>
-    public static void mie(CMainDataMgr* pMgr, bool bSchedule)
+    public static void SetSchedule(CMainDataMgr* pMgr, bool bSchedule)
     {
     }
 
     /// <summary>Nonzero while a job runs, so a scheduled start does not begin another.</summary>
-    public static int jqz(CMainDataMgr* pMgr)
+    public static int IsJobRunning(CMainDataMgr* pMgr)
     {
         return CStubJob.IsRunning ? 1 : 0;
     }
 
     /// <summary>True when a running job was asked to stop.</summary>
-    public static bool mqa(CMainDataMgr* pMgr)
+    public static bool StopJob(CMainDataMgr* pMgr)
     {
         return CStubJob.Stop();
     }
@@ -319,13 +319,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Assigns a C string.</summary>
-    public static void nci(NativeInterop.PointerPairOps* p, sbyte* sz)
+    public static void CStringA_operator_assign(NativeInterop.CStringA* p, sbyte* sz)
     {
         SetString(p, sz == null ? "" : Marshal.PtrToStringAnsi((IntPtr)sz));
     }
 
     /// <summary>The string's C string; it lives until the string changes.</summary>
-    public static sbyte* nce(bm* p)
+    public static sbyte* CSimpleStringA_GetString(CSimpleStringA* p)
     {
         CNativeString str = StringOf(p);
         if (str.m_pBuffer == IntPtr.Zero)
@@ -334,13 +334,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Copies the second string into the first.</summary>
-    public static void nch(NativeInterop.PointerPairOps* pDst, NativeInterop.PointerPairOps* pSrc)
+    public static void CStringA_operator_assign(NativeInterop.CStringA* pDst, NativeInterop.CStringA* pSrc)
     {
         SetString(pDst, GetString(pSrc));
     }
 
     /// <summary>Releases the string's text.</summary>
-    public static void nck(NativeInterop.PointerPairOps* p)
+    public static void CStringA_dtor(NativeInterop.CStringA* p)
     {
         CNativeString str = GetState<CNativeString>(p);
         if (str != null && str.m_pBuffer != IntPtr.Zero)
@@ -350,17 +350,17 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Deleting destructor of a string.</summary>
-    public static void jqj(NativeInterop.PointerPairOps* p, uint nFlags)
+    public static void CStringA_delDtor(NativeInterop.CStringA* p, uint nFlags)
     {
-        nck(p);
+        CStringA_dtor(p);
         if ((nFlags & 1) != 0)
             delete(p);
     }
 
     /// <summary>A new empty native string.</summary>
-    internal static NativeInterop.PointerPairOps* NewString()
+    internal static NativeInterop.CStringA* NewString()
     {
-        NativeInterop.PointerPairOps* p = (NativeInterop.PointerPairOps*)@new((uint)sizeof(NativeInterop.PointerPairOps));
+        NativeInterop.CStringA* p = (NativeInterop.CStringA*)@new((uint)sizeof(NativeInterop.CStringA));
         SetString(p, "");
         return p;
     }
@@ -374,7 +374,7 @@ internal static unsafe partial class Module1
     // ---- menus ----
 
     /// <summary>Appends an item (flags, command id, text) to the menu.</summary>
-    public static int ldd(CMenu* pMenu, uint nFlags, uint nIDNewItem, sbyte* szNewItem)
+    public static int AppendMenu(CMenu* pMenu, uint nFlags, uint nIDNewItem, sbyte* szNewItem)
     {
         List<KeyValuePair<uint, string>> items = GetState<List<KeyValuePair<uint, string>>>(pMenu);
         if (items == null)
@@ -406,11 +406,11 @@ internal static unsafe partial class Module1
 
     public static void _ThumbInfo_operator_assign(_ThumbInfo* pDst, _ThumbInfo* pSrc) { CopyBlock(pDst, pSrc, sizeof(_ThumbInfo)); }
     public static void _ThumbInfo_dtor_defaultargs_2(_ThumbInfo* p) { ClearBlock(p, sizeof(_ThumbInfo)); }
-    public static void basic_string_char_std_char_traits_char_std_allocator_char__operator_assign(ResourceSlot* pDst, ResourceSlot* pSrc) { SetString(pDst, GetString(pSrc)); }
+    public static void basic_string_char_std_char_traits_char_std_allocator_char__operator_assign(StdString* pDst, StdString* pSrc) { SetString(pDst, GetString(pSrc)); }
     public static void CTask_operator_assign(CTask* pDst, CTask* pSrc) { CopyBlock(pDst, pSrc, sizeof(CTask)); }
     public static void CTask_dtor_defaultargs_2(CTask* p) { ClearBlock(p, sizeof(CTask)); }
     public static void CUrl_operator_assign(CUrl* pDst, CUrl* pSrc) { CopyBlock(pDst, pSrc, sizeof(CUrl)); }
     public static void CUrl_dtor_defaultargs_2(CUrl* p) { ClearBlock(p, sizeof(CUrl)); }
-    public static void vector_std_basic_string_char_std_char_traits_char_std_allocator_char___operator_assign(ByteBuffer* pDst, ByteBuffer* pSrc) { CopyBlock(pDst, pSrc, sizeof(ByteBuffer)); }
-    public static void vector_std_basic_string_char_std_char_traits_char_std_allocator_char___dtor_defaultargs_2(ByteBuffer* p) { ClearBlock(p, sizeof(ByteBuffer)); }
+    public static void vector_std_basic_string_char_std_char_traits_char_std_allocator_char___operator_assign(StdStringVector* pDst, StdStringVector* pSrc) { CopyBlock(pDst, pSrc, sizeof(StdStringVector)); }
+    public static void vector_std_basic_string_char_std_char_traits_char_std_allocator_char___dtor_defaultargs_2(StdStringVector* p) { ClearBlock(p, sizeof(StdStringVector)); }
 }

@@ -96,7 +96,7 @@ internal struct _DEV_BROADCAST_VOLUME
 
 /// <summary>The native string (4 bytes); its text is kept by Module1.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct bm
+internal struct CSimpleStringA
 {
 }
 

@@ -120,7 +120,7 @@ internal unsafe struct CDataForPreview
             Module1.ShowInViewer(strVideo);
     }
 
-    public void GetCurVideoAndType(int* pnVideoType, NativeInterop.PointerPairOps* strFileName)
+    public void GetCurVideoAndType(int* pnVideoType, NativeInterop.CStringA* strFileName)
     {
         Module1.SetString(strFileName, Module1.GetCurrentVideo(out *pnVideoType));
     }

@@ -61,7 +61,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     {
       CMessageDVDInfo* pMsg = this.m_pMsg;
       if (pMsg != null)
-        Module1.jrt(pMsg, 1U);
+        Module1.CMessageDVDInfo_delDtor(pMsg, 1U);
       this.m_pMsg = (CMessageDVDInfo*) 0;
     }
   }
@@ -72,7 +72,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   /// </summary>
   private unsafe void ScopeTypeChanged(uint nID)
   {
-    Module1.mgh(Module1.GetMainDataMgr(), nID);
+    Module1.SetDVDScope(Module1.GetMainDataMgr(), nID);
     this.UpdateTreeListTitle();
     this.ResetFit2OneDisc();
     this.UpdateDiscSpaceBar();
@@ -165,15 +165,15 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public override unsafe void ScheduleBeginBurn()
   {
-    Module1.mie(Module1.GetMainDataMgr(), false);
-    if (Module1.jqz(Module1.GetMainDataMgr()) != 0 || CGridMgr.mainGrid.StatusBarGrid == null)
+    Module1.SetSchedule(Module1.GetMainDataMgr(), false);
+    if (Module1.IsJobRunning(Module1.GetMainDataMgr()) != 0 || CGridMgr.mainGrid.StatusBarGrid == null)
       return;
     CGridMgr.mainGrid.StatusBarGrid.Scheduleburn();
   }
 
   public unsafe void OnAddImage(object sender, RoutedEventArgs args)
   {
-    int index = Module1.mfz(Module1.GetMainDataMgr(), (IMessageDefine*) this.m_pMsg);
+    int index = Module1.AddDVDImage(Module1.GetMainDataMgr(), (IMessageDefine*) this.m_pMsg);
     if (index == 0)
       return;
     this.LoadImageInVD();
@@ -182,7 +182,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public unsafe void OnTargetBrowse(object sender, RoutedEventArgs args)
   {
-    if (Module1.mfx(Module1.GetMainDataMgr(), 0) == 0)
+    if (Module1.BrowseDVDTarget(Module1.GetMainDataMgr(), 0) == 0)
       return;
     this.SetDefSelProfile();
     this.UpdateDestCombox();
@@ -190,8 +190,8 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public unsafe void OnReset(object sender, RoutedEventArgs args)
   {
-    this.ScopeTypeChanged(Module1.mgo(Module1.GetMainDataMgr()));
-    Module1.mhs(Module1.GetMainDataMgr());
+    this.ScopeTypeChanged(Module1.GetDVDScope(Module1.GetMainDataMgr()));
+    Module1.ResetDVDPreview(Module1.GetMainDataMgr());
   }
 
   public void OnEntireDisc(object sender, RoutedEventArgs args)
@@ -212,7 +212,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   public unsafe void UpdateSourceCombox()
   {
     this.m_pSourceComb.Items.Clear();
-    Module1.mgd(Module1.GetMainDataMgr(), (IMessageDefine*) this.m_pMsg);
+    Module1.ListDVDSources(Module1.GetMainDataMgr(), (IMessageDefine*) this.m_pMsg);
     // The first field of the main data manager is read as the CBackupMgr pointer; the same
     // dereference is used wherever the raw offsets are accessed.
     CBackupMgr* backupMgrPtr = *(CBackupMgr**) Module1.GetMainDataMgr();
@@ -274,17 +274,17 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       return;
     ComboBoxItem comboBoxItem = (ComboBoxItem) this.m_pProfileComb.SelectedItem;
     int hashCode = comboBoxItem.DataContext.GetHashCode();
-    int num = (int) Module1.jrw(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
+    int num = (int) Module1.GetProfileCount(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
     CIMCProfile* cimcProfile = (CIMCProfile*) null;
     for (int index = 0; index < num; ++index)
     {
-      cimcProfile = Module1.nae(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index);
+      cimcProfile = Module1.GetProfile(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index);
       if (cimcProfile != null)
       {
         if (hashCode == index)
-          Module1.mzz(cimcProfile, true);
+          Module1.SelectProfile(cimcProfile, true);
         else
-          Module1.mzz(cimcProfile, false);
+          Module1.SelectProfile(cimcProfile, false);
       }
     }
   }
@@ -295,7 +295,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       return;
     ComboBoxItem comboBoxItem = (ComboBoxItem) this.m_pProfileComb.SelectedItem;
     int hashCode = comboBoxItem.DataContext.GetHashCode();
-    Module1.mgx(Module1.GetMainDataMgr(), hashCode, true);
+    Module1.SetProfileId(Module1.GetMainDataMgr(), hashCode, true);
   }
 
   /// <summary>
@@ -314,7 +314,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public unsafe void StopBurn()
   {
-    if (!Module1.mqa(Module1.GetMainDataMgr()))
+    if (!Module1.StopJob(Module1.GetMainDataMgr()))
       return;
     this.RefreshSourceList();
   }
@@ -331,14 +331,14 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     TreeListViewItem parent = (TreeListViewItem) null;
     if (this.m_pTreeListView.Items.Count <= 0)
       return;
-    int dc = Module1.mfp(Module1.GetMainDataMgr());
+    int dc = Module1.GetDVDTitleCount(Module1.GetMainDataMgr());
     int index1 = 0;
     bool flag2 = false;
     bool flag3 = false;
     if (this.m_bHasMenu)
     {
       index1 = 1;
-      switch (Module1.mgo(Module1.GetMainDataMgr()))
+      switch (Module1.GetDVDScope(Module1.GetMainDataMgr()))
       {
         case 1150U:
           checkState = CheckState.Checked;
@@ -370,8 +370,8 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
           flag3 = false;
           break;
       }
-      // If mgu returns 0, the menu row is forced off and locked in every scope.
-      if (Module1.mgu(Module1.GetMainDataMgr()) == 0)
+      // If CanKeepDVDMenu returns 0, the menu row is forced off and locked in every scope.
+      if (Module1.CanKeepDVDMenu(Module1.GetMainDataMgr()) == 0)
       {
         flag2 = false;
         flag1 = false;
@@ -381,16 +381,16 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       bool? nullable1 = (bool?) flag2;
       ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) parent).Header).CheckedBtn.IsChecked = nullable1;
       ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) parent).Header).CheckedBtn.IsEnabled = flag3;
-      Module1.mgn(Module1.GetMainDataMgr(), flag1);
-      Module1.mgm(Module1.GetMainDataMgr());
+      Module1.KeepDVDMenu(Module1.GetMainDataMgr(), flag1);
+      Module1.ApplyDVDMenu(Module1.GetMainDataMgr());
     }
     for (int index2 = 0; index2 < dc; ++index2)
     {
-      // Titles for which mgq returns nonzero keep their current row state. The title number passed
-      // is 1-based (index2 + 1).
-      if (Module1.mgq(Module1.GetMainDataMgr(), (uint) (index2 + 1)) != 0)
+      // Titles for which IsDVDTitleEmpty returns nonzero keep their current row state. The title
+      // number passed is 1-based (index2 + 1).
+      if (Module1.IsDVDTitleEmpty(Module1.GetMainDataMgr(), (uint) (index2 + 1)) != 0)
         continue;
-      CheckState nState = Module1.mgj(Module1.GetMainDataMgr(), index2);
+      CheckState nState = Module1.GetDVDTitleState(Module1.GetMainDataMgr(), index2);
       bool flag4;
       bool flag5;
       switch (nState)
@@ -417,16 +417,16 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       bool? nullable2 = (bool?) flag4;
       ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).CheckedBtn.IsChecked = nullable2;
       ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).CheckedBtn.IsEnabled = flag5;
-      if (1150U == Module1.mgo(Module1.GetMainDataMgr()))
+      if (1150U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
         ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = true;
-      else if (1151U == Module1.mgo(Module1.GetMainDataMgr()))
+      else if (1151U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
       {
         if (flag4)
           ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = true;
         else
           ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = false;
       }
-      else if (1152U == Module1.mgo(Module1.GetMainDataMgr()))
+      else if (1152U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
         ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = false;
       // Chapter rows under a title take the title's check and enabled state unchanged.
       int count = ((ItemsControl) treeListViewItem2).Items.Count;
@@ -438,7 +438,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
         ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem3).Header).CheckedBtn.IsEnabled = flag5;
       }
     }
-    Module1.mhe(Module1.GetMainDataMgr());
+    Module1.ApplyDVDTitleStates(Module1.GetMainDataMgr());
   }
 
   /// <summary>
@@ -455,7 +455,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   /// <summary>
   /// Writes the flag into the slot for the current output mode. Modes with no slot only get the
-  /// quality update. Modes 3 and 6 additionally call ngk before ngl runs.
+  /// quality update. Modes 3 and 6 additionally call UpdateOutputFiles before PlanOutputSize runs.
   /// </summary>
   public unsafe void Fit2OneDisc(int bFitOneDisc)
   {
@@ -480,8 +480,8 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     else
       this.UpdateQualityLevel();
     if (nOutputMode == 3 || nOutputMode == 6)
-      Module1.ngk(backupMgrPtr);
-    Module1.ngl(backupMgrPtr);
+      Module1.UpdateOutputFiles(backupMgrPtr);
+    Module1.PlanOutputSize(backupMgrPtr);
   }
 
   public void EnableAddTarBtn(int flag)
@@ -563,14 +563,14 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     CBackupMgr* backupMgrPtr = *(CBackupMgr**) Module1.GetMainDataMgr();
     int mode = *(int*) ((byte*) backupMgrPtr + OutputModeOffset);
     int nTargetSize = *(int*) ((byte*) backupMgrPtr + TargetSizeOffset);
-    // ngl runs before the size query, presumably so the mhd/mhf/mhg values reflect the current
-    // settings.
-    Module1.ngl(backupMgrPtr);
-    int num2 = Module1.mhd(Module1.GetMainDataMgr());
-    int nInfoIndex1 = Module1.mhf(Module1.GetMainDataMgr());
-    int nInfoIndex2 = Module1.mhg(Module1.GetMainDataMgr(), nInfoIndex1);
-    // Total size = mhd × (mhf − 1) + mhg. For example, 4000, 2 and 500 give 4500, which is below a
-    // 4850 target, so the source counts as fitting.
+    // PlanOutputSize runs before the size query, presumably so the GetDiscSize, GetDiscCount and
+    // GetDiscUsedSize values reflect the current settings.
+    Module1.PlanOutputSize(backupMgrPtr);
+    int num2 = Module1.GetDiscSize(Module1.GetMainDataMgr());
+    int nInfoIndex1 = Module1.GetDiscCount(Module1.GetMainDataMgr());
+    int nInfoIndex2 = Module1.GetDiscUsedSize(Module1.GetMainDataMgr(), nInfoIndex1);
+    // Total size = GetDiscSize × (GetDiscCount − 1) + GetDiscUsedSize. For example, 4000, 2 and 500
+    // give 4500, which is below a 4850 target, so the source counts as fitting.
     int num4 = num2 * (nInfoIndex1 - 1) + nInfoIndex2;
     if (num4 <= nTargetSize)
     {
@@ -584,14 +584,14 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
         case 3:
         case 4:
         case 6:
-          if (num2 == 0 && Module1.jqr(backupMgrPtr) != 0)
+          if (num2 == 0 && Module1.IsDVDSourceOpen(backupMgrPtr) != 0)
           {
             num1 = 1;
             break;
           }
-          // The source counts as less only if the total is smaller than a single mhd unit. A first
-          // unit of 0 with jqr nonzero also counts as less.
-          num1 = num4 < Module1.mhd(Module1.GetMainDataMgr()) ? 1 : 0;
+          // The source counts as less only if the total is smaller than a single GetDiscSize unit. A
+          // first unit of 0 with IsDVDSourceOpen nonzero also counts as less.
+          num1 = num4 < Module1.GetDiscSize(Module1.GetMainDataMgr()) ? 1 : 0;
           break;
         default:
           this.m_bEnableFitToOneBtn = true;
@@ -605,7 +605,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   protected unsafe void ResetQualityLevel()
   {
     CBackupMgr* backupMgrPtr = *(CBackupMgr**) Module1.GetMainDataMgr();
-    CDVDMgr* ptr = Module1.jqq(backupMgrPtr);
+    CDVDMgr* ptr = Module1.GetDVDMgr(backupMgrPtr);
     if (this.m_pTreeListView == null)
       return;
     int count = this.m_pTreeListView.Items.Count;

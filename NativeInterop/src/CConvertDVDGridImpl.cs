@@ -12,7 +12,7 @@ internal partial class CConvertDVDGrid
 
     public unsafe CConvertDVDGrid(string pStrName) : base(pStrName)
     {
-        // The engine reports back to this page through the message (mgd lists the sources to it).
+        // The engine reports back to this page through the message (ListDVDSources lists the sources to it).
         this.m_pMsg = Module1.NewBlock<CMessageDVDInfo>(this);
         this.m_bSourceSelChange = true;
         this.m_nCurSrcSel = -1;
@@ -55,11 +55,11 @@ internal partial class CConvertDVDGrid
             this.ON_TOGGLE_BTN_CLICK(this.m_pFitBtn, new RoutedEventHandler(this.OnFitToOneDisc));
             this.m_pTreeListView.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(this.OnTitleSelected);
             // The profiles are the data manager's list; an item's id is its position there.
-            int num = (int) Module1.jrw(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
+            int num = (int) Module1.GetProfileCount(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
             for (int index = 0; index < num; ++index)
-                AddComboItem(this.m_pProfileComb, Module1.GetProfileName(Module1.nae(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index)), index);
+                AddComboItem(this.m_pProfileComb, Module1.GetProfileName(Module1.GetProfile(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index)), index);
             this.m_pProfileComb.SelectedIndex = Module1.GetProfileId() < num ? Module1.GetProfileId() : 0;
-            uint nScope = Module1.mgo(Module1.GetMainDataMgr());
+            uint nScope = Module1.GetDVDScope(Module1.GetMainDataMgr());
             this.m_pEntireDiscBtn.IsChecked = nScope == 1150U;
             this.m_pMainMovieBtn.IsChecked = nScope == 1151U;
             this.m_pCustomizeBtn.IsChecked = nScope == 1152U;
@@ -75,7 +75,7 @@ internal partial class CConvertDVDGrid
         pComb.Items.Add(comboBoxItem);
     }
 
-    /// <summary>The engine lists each source (mgd) through the message: its text and id.</summary>
+    /// <summary>The engine lists each source (ListDVDSources) through the message: its text and id.</summary>
     public void AddSourceItem(string strText, int nId)
     {
         AddComboItem(this.m_pSourceComb, strText, nId);
@@ -116,7 +116,7 @@ internal partial class CConvertDVDGrid
         this.m_bHasMenu = Module1.HasDVDMenu(pMgr);
         if (this.m_bHasMenu)
             this.AddTitleRow(this.LoadResString(1786), null, -1);
-        int count = Module1.mfp(pMgr);
+        int count = Module1.GetDVDTitleCount(pMgr);
         for (int index = 0; index < count; ++index)
         {
             string strName;
@@ -131,7 +131,7 @@ internal partial class CConvertDVDGrid
 
     /// <summary>
     /// The rows, the fit and the space bar follow the engine with its scope as it is
-    /// (ScopeTypeChanged without mgh, which would start customize over).
+    /// (ScopeTypeChanged without SetDVDScope, which would start customize over).
     /// </summary>
     private void UpdateTitleInfo()
     {
@@ -167,8 +167,8 @@ internal partial class CConvertDVDGrid
         CheckBox pBtn = (CheckBox) sender;
         if ((int) pBtn.Tag < 0)
         {
-            Module1.mgn(Module1.GetMainDataMgr(), pBtn.IsChecked == true);
-            Module1.mgm(Module1.GetMainDataMgr());
+            Module1.KeepDVDMenu(Module1.GetMainDataMgr(), pBtn.IsChecked == true);
+            Module1.ApplyDVDMenu(Module1.GetMainDataMgr());
         }
         else
             Module1.CheckDVDTitle(Module1.GetMainDataMgr(), (int) pBtn.Tag, pBtn.IsChecked == true);
@@ -205,13 +205,13 @@ internal partial class CConvertDVDGrid
         Module1.SetDVDTarget(Module1.GetMainDataMgr(), nData);
     }
 
-    /// <summary>The chosen profile is the one the job uses (mgx).</summary>
+    /// <summary>The chosen profile is the one the job uses (SetProfileId).</summary>
     protected void OnProfileSelectionChanged(object sender, SelectionChangedEventArgs args)
     {
         this.UpdateBurningType();
     }
 
-    /// <summary>The image file mfz picked is opened as the source, as if in a virtual drive.</summary>
+    /// <summary>The image file AddDVDImage picked is opened as the source, as if in a virtual drive.</summary>
     public unsafe void LoadImageInVD()
     {
         Module1.MountDVDImage(Module1.GetMainDataMgr());
@@ -258,12 +258,12 @@ internal partial class CConvertDVDGrid
         this.m_pTargetComb.SelectedIndex = nSel;
     }
 
-    /// <summary>The chosen titles' size in MB, by the plan ngl makes (the formula of IsSrcLess).</summary>
+    /// <summary>The chosen titles' size in MB, by the plan PlanOutputSize makes (the formula of IsSrcLess).</summary>
     private unsafe int GetSourceMB()
     {
-        Module1.ngl(*(CBackupMgr**) Module1.GetMainDataMgr());
-        int nDiscs = Module1.mhf(Module1.GetMainDataMgr());
-        return Module1.mhd(Module1.GetMainDataMgr()) * (nDiscs - 1) + Module1.mhg(Module1.GetMainDataMgr(), nDiscs);
+        Module1.PlanOutputSize(*(CBackupMgr**) Module1.GetMainDataMgr());
+        int nDiscs = Module1.GetDiscCount(Module1.GetMainDataMgr());
+        return Module1.GetDiscSize(Module1.GetMainDataMgr()) * (nDiscs - 1) + Module1.GetDiscUsedSize(Module1.GetMainDataMgr(), nDiscs);
     }
 
     /// <summary>The fit-to-one-disc flag in the current output mode's slot (see Fit2OneDisc).</summary>
@@ -303,7 +303,7 @@ internal partial class CConvertDVDGrid
         int nOutput = nFit != 0 ? Math.Min(nSource, nTarget) : nSource;
         this.m_pDiscSpaceBar.Maximum = nTarget;
         this.m_pDiscSpaceBar.Value = nOutput;
-        this.m_pDiscSpaceText.Text = string.Format(this.LoadResString(1787), nOutput, nTarget, nFit != 0 ? 1 : Module1.mhf(Module1.GetMainDataMgr()));
+        this.m_pDiscSpaceText.Text = string.Format(this.LoadResString(1787), nOutput, nTarget, nFit != 0 ? 1 : Module1.GetDiscCount(Module1.GetMainDataMgr()));
         this.m_pFitBtn.IsEnabled = this.m_bEnableFitToOneBtn;
         this.m_pFitBtn.IsChecked = nFit != 0;
     }
@@ -343,7 +343,7 @@ internal partial class CConvertDVDGrid
     /// <summary>Device events go to the data manager, which lists this page's sources again.</summary>
     public override unsafe int DeviceChange(uint nEventType, uint dwData)
     {
-        Module1.mht(Module1.GetMainDataMgr(), nEventType, dwData);
+        Module1.NotifyDeviceChange(Module1.GetMainDataMgr(), nEventType, dwData);
         return 1;
     }
 }

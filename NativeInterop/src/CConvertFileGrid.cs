@@ -48,7 +48,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
             CDataForConvertFile* ptr;
             if ((ptr = m_pDataForConvertFile) != null)
             {
-                Module1.kpl(ptr, 1u);
+                Module1.CDataForConvertFile_delDtor(ptr, 1u);
             }
             m_pDataForConvertFile = null;
         }
@@ -57,13 +57,13 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
             CMessageInfo* ptr2;
             if ((ptr2 = m_pMsg) != null)
             {
-                Module1.kpm(ptr2, 1u);
+                Module1.CMessageInfo_delDtor(ptr2, 1u);
             }
             m_pMsg = null;
         }
         if (m_pSelectedArray != null)
         {
-            Module1.ncc(m_pSelectedArray);
+            Module1.delete_array(m_pSelectedArray);
             m_pSelectedArray = null;
         }
     }
@@ -103,23 +103,23 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
             // The item's DataContext hash is used as the profile position; for an int DataContext
             // this is the value itself.
             int hashCode = comboBoxItem.DataContext.GetHashCode();
-            int num = (int)Module1.jrw(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
+            int num = (int)Module1.GetProfileCount(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
             CIMCProfile* ptr = null;
             int i = 0;
             // Exactly one profile, the one whose position matches, is marked true and all others
             // false; null entries are skipped.
             while (i < num)
             {
-                ptr = Module1.nae(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 24, i);
+                ptr = Module1.GetProfile(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 24, i);
                 if (ptr != null)
                 {
                     if (hashCode == i)
                     {
-                        Module1.mzz(ptr, true);
+                        Module1.SelectProfile(ptr, true);
                     }
                     else
                     {
-                        Module1.mzz(ptr, false);
+                        Module1.SelectProfile(ptr, false);
                     }
                 }
                 int num2 = i + 1;
@@ -156,7 +156,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
 
     public unsafe void StopBurn()
     {
-        Module1.mqa(Module1.GetMainDataMgr());
+        Module1.StopJob(Module1.GetMainDataMgr());
     }
 
     public unsafe void GetSelectedItemInfo(int* index, bool* bFileNotFolder, int* folderIndex)
@@ -188,7 +188,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
 
     public unsafe void SetInfoForGetMessage()
     {
-        Module1.krw(m_pDataForConvertFile, (IMessageDefine*)m_pMsg);
+        Module1.SetConvertFileMessage(m_pDataForConvertFile, (IMessageDefine*)m_pMsg);
     }
 
     public bool IsAnyFileSelected()
@@ -256,40 +256,40 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
 
     public unsafe void UpdateSpaceInfo()
     {
-        Module1.mip(Module1.GetMainDataMgr());
+        Module1.UpdateConvertFileSizes(Module1.GetMainDataMgr());
         UpdateRequireSpace();
     }
 
     public unsafe void DeleteDownloadFile(int nId)
     {
-        // ksl maps nId to a list position, and the same position is used for both the list box and
-        // the native data.
-        int num = Module1.ksl(m_pDataForConvertFile, nId);
+        // FindConvertFile maps nId to a list position, and the same position is used for both the
+        // list box and the native data.
+        int num = Module1.FindConvertFile(m_pDataForConvertFile, nId);
         // The visible entry is removed only in file mode, but the native entry is removed in both
         // modes.
         if (m_bFileNotFolder)
         {
             m_pListBoxView.Items.RemoveAt(num);
         }
-        Module1.krg(m_pDataForConvertFile, num);
+        Module1.RemoveConvertFile(m_pDataForConvertFile, num);
     }
 
     /// <summary>
-    /// Builds the native array of selected indices that is passed to krq; any earlier array is
-    /// freed first.
+    /// Builds the native array of selected indices that is passed to RemoveConvertFiles; any earlier
+    /// array is freed first.
     /// </summary>
     private unsafe void GetSelectionArray(int nCount)
     {
         if (m_pSelectedArray != null)
         {
-            Module1.ncc(m_pSelectedArray);
+            Module1.delete_array(m_pSelectedArray);
             m_pSelectedArray = null;
         }
         uint nValue = (uint)nCount;
         // This caps the byte count so that 4 * count cannot wrap; for example, 3 items take 12
         // bytes, and more than 1073741823 requests uint.MaxValue.
         uint nSize = (nValue <= 1073741823) ? (nValue * 4) : uint.MaxValue;
-        int* ptr = (int*)Module1.ngd(nSize);
+        int* ptr = (int*)Module1.new_array(nSize);
         m_pSelectedArray = ptr;
         int* ptr2 = m_pSelectedArray;
         int num = m_pListBoxView.Items.Count;
@@ -417,7 +417,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         // preview.
         StopPlay();
         CGridMgr.mainGrid.PreviewGrid.m_pPlayBtn.IsEnabled = false;
-        Module1.krd(m_pDataForConvertFile, (IMessageDefine*)m_pMsg);
+        Module1.AddConvertFolder(m_pDataForConvertFile, (IMessageDefine*)m_pMsg);
     }
 
     protected unsafe void OnDeleteFile(object sender, System.Windows.RoutedEventArgs args)
@@ -437,7 +437,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
             DeleteSelectedItems(count);
             // The native list is updated from the captured indices, then the required space is
             // recomputed.
-            Module1.krq(m_pDataForConvertFile, count, m_pSelectedArray);
+            Module1.RemoveConvertFiles(m_pDataForConvertFile, count, m_pSelectedArray);
             UpdateRequireSpace();
         }
     }
@@ -465,7 +465,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
                 StopPlay();
                 GetSelectionArray(count);
                 DeleteSelectedItems(count);
-                Module1.krq(m_pDataForConvertFile, count, m_pSelectedArray);
+                Module1.RemoveConvertFiles(m_pDataForConvertFile, count, m_pSelectedArray);
                 UpdateRequireSpace();
             }
         }
@@ -480,7 +480,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         {
             comboBoxItem = (System.Windows.Controls.ComboBoxItem)m_pComboProfile.SelectedItem;
             int hashCode = comboBoxItem.DataContext.GetHashCode();
-            Module1.mgx(Module1.GetMainDataMgr(), hashCode, true);
+            Module1.SetProfileId(Module1.GetMainDataMgr(), hashCode, true);
             UpdateSpaceInfo();
         }
     }
@@ -526,9 +526,9 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
 
     public override unsafe void ScheduleBeginBurn()
     {
-        Module1.mie(Module1.GetMainDataMgr(), false);
-        // The status bar schedules the burn only when jqz returns 0.
-        if (Module1.jqz(Module1.GetMainDataMgr()) == 0)
+        Module1.SetSchedule(Module1.GetMainDataMgr(), false);
+        // The status bar schedules the burn only when IsJobRunning returns 0.
+        if (Module1.IsJobRunning(Module1.GetMainDataMgr()) == 0)
         {
             CGridMgr.mainGrid.StatusBarGrid.Scheduleburn();
         }

@@ -50,11 +50,11 @@ internal partial class CConvertFileGrid
         UpdateDestCombox();
         // The profiles are the data manager's, as SetDefSelProfile reads them; an item's
         // DataContext is the profile's position.
-        int num = (int)Module1.jrw(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
+        int num = (int)Module1.GetProfileCount(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
         for (int i = 0; i < num; i++)
         {
             ComboBoxItem comboBoxItem = new ComboBoxItem();
-            comboBoxItem.Content = Module1.GetProfileName(Module1.nae(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 24, i));
+            comboBoxItem.Content = Module1.GetProfileName(Module1.GetProfile(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 24, i));
             comboBoxItem.DataContext = i;
             m_pComboProfile.Items.Add(comboBoxItem);
         }

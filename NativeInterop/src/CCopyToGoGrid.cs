@@ -70,9 +70,9 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
         {
             num = 0;
         }
-        Module1.npk(m_CopyToGoList, hashCode, num);
-        // After the check state changes, nqa runs and the space bar is redrawn.
-        Module1.nqa(m_CopyToGoList);
+        Module1.CheckCopyToGoItem(m_CopyToGoList, hashCode, num);
+        // After the check state changes, UpdateCopyToGoCheckedSize runs and the space bar is redrawn.
+        Module1.UpdateCopyToGoCheckedSize(m_CopyToGoList);
         UpdateDiscSpaceBar();
     }
 
@@ -108,7 +108,7 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
     {
         // The data manager sees every device event before this grid filters for the two it
         // handles.
-        Module1.mht(Module1.GetMainDataMgr(), nEventType, dwData);
+        Module1.NotifyDeviceChange(Module1.GetMainDataMgr(), nEventType, dwData);
         if (nEventType == 32768)
         {
             _DEV_BROADCAST_HDR* ptr4 = (_DEV_BROADCAST_HDR*)dwData;
@@ -153,7 +153,7 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
             CTG_ListViewItem cTG_ListViewItem = (CTG_ListViewItem)items[num2];
             text = cTG_ListViewItem.Path;
             uint nItem = (uint)num;
-            Module1.ldd(pMenu, 0u, nItem, String2string(text));
+            Module1.AppendMenu(pMenu, 0u, nItem, String2string(text));
             num++;
             num2++;
         }
@@ -164,14 +164,14 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
         *pIndex = m_nCurPlayIndex;
     }
 
-    public unsafe void GetVideoPath(int nIndex, NativeInterop.PointerPairOps* strPath)
+    public unsafe void GetVideoPath(int nIndex, NativeInterop.CStringA* strPath)
     {
         CTG_ListViewItem cTG_ListViewItem = null;
         System.Windows.Controls.ItemCollection items = m_pListView.Items;
         // nIndex must be a valid list index; no range check is made.
         cTG_ListViewItem = (CTG_ListViewItem)items[nIndex];
         string text = cTG_ListViewItem.Path;
-        Module1.nci(strPath, String2string(text));
+        Module1.CStringA_operator_assign(strPath, String2string(text));
     }
 
     public void SetHightLights(int index)
@@ -193,7 +193,7 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
             try
             {
                 // Cleanup runs inside try so base.Dispose always follows.
-                nyj();
+                DeleteNativeData();
             }
             finally
             {

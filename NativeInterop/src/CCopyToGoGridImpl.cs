@@ -63,7 +63,7 @@ internal partial class CCopyToGoGrid
         {
             if (!Module1.IsDeviceFile(pMgr, item.m_strPath))
             {
-                Module1.npk(m_CopyToGoList, item.m_nId, 0);
+                Module1.CheckCopyToGoItem(m_CopyToGoList, item.m_nId, 0);
                 continue;
             }
             CheckBox checkBox = new CheckBox();
@@ -78,7 +78,7 @@ internal partial class CCopyToGoGrid
                 Path.GetExtension(item.m_strPath).TrimStart('.').ToUpperInvariant(), item.m_strDuration,
                 (item.m_nSize / 1048576.0).ToString("0.0") + " MB", item.m_strPath, item.m_nId));
         }
-        Module1.nqa(m_CopyToGoList);
+        Module1.UpdateCopyToGoCheckedSize(m_CopyToGoList);
         UpdateDiscSpaceBar();
     }
 
@@ -117,7 +117,7 @@ internal partial class CCopyToGoGrid
         }
         m_pListView.Items.Remove(item);
         Module1.DeleteCopyToGoItem(m_CopyToGoList, item.ItemData);
-        Module1.nqa(m_CopyToGoList);
+        Module1.UpdateCopyToGoCheckedSize(m_CopyToGoList);
         UpdateDiscSpaceBar();
     }
 
@@ -161,7 +161,7 @@ internal partial class CCopyToGoGrid
         FillListView();
     }
 
-    public unsafe void nyj()
+    public unsafe void DeleteNativeData()
     {
         KillTimer(m_pDispatcherTimer);
         Module1.delete(m_CopyToGoList);
@@ -200,7 +200,7 @@ internal partial class CCopyToGoGrid
         }
     }
 
-    /// <summary>The checked videos' total (as nqa computed it) against the target's free space.</summary>
+    /// <summary>The checked videos' total (as UpdateCopyToGoCheckedSize computed it) against the target's free space.</summary>
     public unsafe void UpdateDiscSpaceBar()
     {
         ComboBoxItem target = (ComboBoxItem)m_pcmbTarget.SelectedItem;
@@ -235,6 +235,6 @@ internal partial class CCopyToGoGrid
 
     public unsafe void StopCopy()
     {
-        Module1.mqa(Module1.GetMainDataMgr());
+        Module1.StopJob(Module1.GetMainDataMgr());
     }
 }

@@ -470,7 +470,7 @@ internal partial class CDeviceListGrid : CGridWrapper
         }
         // Only the panel for the current task type is refreshed; VCD disables the add-target
         // button and every other target enables it.
-        if (Module1.mkb(vDVDCopyAppPtr) == 0 && vDVDCopyAppPtr->m_eCurrentTaskType == Task_Type.ConvertToXXX)
+        if (Module1.IsConvertFileTargetFixed(vDVDCopyAppPtr) == 0 && vDVDCopyAppPtr->m_eCurrentTaskType == Task_Type.ConvertToXXX)
         {
             if (SubTask_Type.VCD == vDVDCopyAppPtr->m_eSubTaskFile2SingleLayer)
             {
@@ -500,7 +500,7 @@ internal partial class CDeviceListGrid : CGridWrapper
             CGridMgr.mainGrid.ConvertDVDGrid.SetDefSelProfile();
             CGridMgr.mainGrid.ConvertDVDGrid.UpdateAllInfo(0);
         }
-        else if (Module1.mjz(vDVDCopyAppPtr) != 0 && vDVDCopyAppPtr->m_eCurrentTaskType == Task_Type.ConvertAVCHDToXXX)
+        else if (Module1.IsConvertAVCHDEnabled(vDVDCopyAppPtr) != 0 && vDVDCopyAppPtr->m_eCurrentTaskType == Task_Type.ConvertAVCHDToXXX)
         {
             if (SubTask_Type.VCD == vDVDCopyAppPtr->m_eSubTaskFile2SingleLayer)
             {

@@ -71,11 +71,11 @@ partial class CPreviewGrid
     protected unsafe void OnNavigatorMenuItem(object sender, RoutedEventArgs args)
     {
         int nIndex = (int)((MenuItem)sender).Tag - 1;
-        NativeInterop.PointerPairOps* strPath = Module1.NewString();
+        NativeInterop.CStringA* strPath = Module1.NewString();
         CGridMgr.mainGrid.CopyToGoGrid.GetVideoPath(nIndex, strPath);
         // 1: a video file plays and seeks as a stream.
         Module1.SetCurrentVideo(Module1.GetString(strPath), 1);
-        Module1.jqj(strPath, 1);
+        Module1.CStringA_delDtor(strPath, 1);
         CGridMgr.mainGrid.CopyToGoGrid.SetHightLights(nIndex);
         OnPlayFile();
     }

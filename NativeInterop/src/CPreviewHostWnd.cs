@@ -164,7 +164,7 @@ partial class CPreviewHostWnd : HwndHost, IKeyboardInputSink
         }
     }
 
-    public unsafe void  GetVideoTypeAndName(int *pnVideoType, NativeInterop.PointerPairOps *strFileName)
+    public unsafe void  GetVideoTypeAndName(int *pnVideoType, NativeInterop.CStringA *strFileName)
     { 
         if (m_pDataForPreview != null)
         {

@@ -16,7 +16,7 @@ partial class CStausBarGrid : CGridWrapper
     {
         if (m_pBurningStatus != null)
         {
-            Module1.lzl(m_pBurningStatus, 1u);
+            Module1.CBurningStatusInfo_delDtor(m_pBurningStatus, 1u);
             m_pBurningStatus = null;
         }
     }

@@ -129,7 +129,7 @@ partial class CStausBarGrid
             m_pScheduleTimer.Start();
             m_pScheduleInfo.Text = LoadResString(1715) + " " + time.ToShortTimeString();
         }
-        Module1.mie(Module1.GetMainDataMgr(), bArm);
+        Module1.SetSchedule(Module1.GetMainDataMgr(), bArm);
     }
 
     /// <summary>

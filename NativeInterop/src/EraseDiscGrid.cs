@@ -49,11 +49,11 @@ internal partial class EraseDiscGrid : CGridWrapper
             // Each 12-byte native block is constructed in place only if allocation succeeded; a
             // null stays null and ReleaseMembers skips it.
             COleDateTime* pStartTime = (COleDateTime*)Module1.@new(12u);
-            m_pStartTime = (pStartTime != null) ? Module1.jpg(pStartTime) : null;
+            m_pStartTime = (pStartTime != null) ? Module1.COleDateTime_ctor(pStartTime) : null;
             COleDateTime* pCurrentTime = (COleDateTime*)Module1.@new(12u);
-            m_pCurrentTime = (pCurrentTime != null) ? Module1.jpg(pCurrentTime) : null;
+            m_pCurrentTime = (pCurrentTime != null) ? Module1.COleDateTime_ctor(pCurrentTime) : null;
             COleDateTimeSpan* pElapsedTime = (COleDateTimeSpan*)Module1.@new(12u);
-            m_pElapsedTime = (pElapsedTime != null) ? Module1.jpc(pElapsedTime) : null;
+            m_pElapsedTime = (pElapsedTime != null) ? Module1.COleDateTimeSpan_ctor(pElapsedTime) : null;
             // Named elements must exist in the grid markup; a missing name makes the cast or the
             // Text assignment throw.
             m_pcmbTarget = (ComboBox)m_pGrid.FindName("ResourceComboBox");

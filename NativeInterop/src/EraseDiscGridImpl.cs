@@ -10,7 +10,7 @@ internal partial class EraseDiscGrid
     /// </summary>
     protected unsafe void OnDispatcherTimer(object sender, EventArgs args)
     {
-        Module1.jpg(m_pCurrentTime);
+        Module1.COleDateTime_ctor(m_pCurrentTime);
         m_pElapsedTime->m_span = m_pCurrentTime->m_dt - m_pStartTime->m_dt;
         ((ProgressBar)m_pGrid.FindName("EraseProgress")).Value = Module1.GetJobPercent();
         ON_BLOCK_TEXT("EraseTime", TimeSpan.FromDays(m_pElapsedTime->m_span).ToString(@"hh\:mm\:ss"));
@@ -26,7 +26,7 @@ internal partial class EraseDiscGrid
     /// <summary>The drives of the disc utility page's drive manager; the first is chosen.</summary>
     protected unsafe void InitTargetDriver()
     {
-        OneClickCopyGrid.FillCombo(m_pcmbTarget, Module1.GetDriveNames(Module1.jia(CGridMgr.mainGrid._DiscUtilityGrid.GetBurnMgr())), 0);
+        OneClickCopyGrid.FillCombo(m_pcmbTarget, Module1.GetDriveNames(Module1.GetDrvManager(CGridMgr.mainGrid._DiscUtilityGrid.GetBurnMgr())), 0);
     }
 
     /// <summary>
@@ -35,18 +35,18 @@ internal partial class EraseDiscGrid
     /// </summary>
     public unsafe bool BeginErase()
     {
-        CDrvManager* pDrvMgr = Module1.jia(CGridMgr.mainGrid._DiscUtilityGrid.GetBurnMgr());
+        CDrvManager* pDrvMgr = Module1.GetDrvManager(CGridMgr.mainGrid._DiscUtilityGrid.GetBurnMgr());
         if (m_pcmbTarget.SelectedItem == null)
         {
             return false;
         }
-        Module1.SetDrives(pDrvMgr, Module1.jmz(pDrvMgr), ((ComboBoxItem)m_pcmbTarget.SelectedItem).DataContext.GetHashCode());
-        if (Module1.jno(pDrvMgr, ((RadioButton)m_pGrid.FindName("ID_RAD_FULLERASE")).IsChecked == true ? 1 : 0) < 0)
+        Module1.SetDrives(pDrvMgr, Module1.GetSourceDrive(pDrvMgr), ((ComboBoxItem)m_pcmbTarget.SelectedItem).DataContext.GetHashCode());
+        if (Module1.EraseDisc(pDrvMgr, ((RadioButton)m_pGrid.FindName("ID_RAD_FULLERASE")).IsChecked == true ? 1 : 0) < 0)
         {
             return false;
         }
         m_bWork = 1;
-        Module1.jpg(m_pStartTime);
+        Module1.COleDateTime_ctor(m_pStartTime);
         EnableOtherUI(false);
         SetTimer(m_pDispatcherTimer, 500);
         return true;

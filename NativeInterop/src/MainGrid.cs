@@ -714,11 +714,11 @@ internal partial class CMainGrid : CGridWrapper
  }
 
  [StructLayout(LayoutKind.Sequential, Size = 28)]
- internal struct ResourceSlot
+ internal struct StdString
  {
     public unsafe static void CopyFrom(
-        ResourceSlot* pDst, 
-        ResourceSlot* pSrc)
+        StdString* pDst, 
+        StdString* pSrc)
     {
         Module1.basic_string_char_std_char_traits_char_std_allocator_char__operator_assign(pDst, pSrc);
     }
@@ -948,17 +948,17 @@ internal class CTG_ListViewItem
 	}
 
  [StructLayout(LayoutKind.Sequential, Size = 16)]
- internal struct ByteBuffer
+ internal struct StdStringVector
  {
     public unsafe static void CopyFrom(
-        ByteBuffer* pDst, 
-        ByteBuffer* pSrc)
+        StdStringVector* pDst, 
+        StdStringVector* pSrc)
     {
         Module1.vector_std_basic_string_char_std_char_traits_char_std_allocator_char___operator_assign(pDst, pSrc);
     }
 
     public unsafe static void Destroy(
-        ByteBuffer* pArg0)
+        StdStringVector* pArg0)
     {
         Module1.vector_std_basic_string_char_std_char_traits_char_std_allocator_char___dtor_defaultargs_2(pArg0);
     }

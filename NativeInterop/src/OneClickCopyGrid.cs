@@ -64,7 +64,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     /// Native path buffer owned by this grid; ReleaseMembers frees it once and nulls it so a second
     /// Dispose does nothing.
     /// </summary>
-    private unsafe PointerPairOps* m_pstrImagePath;
+    private unsafe CStringA* m_pstrImagePath;
 
     #endregion
 
@@ -77,7 +77,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     {
         if (m_pstrImagePath != null)
         {
-            Module1.jqj(m_pstrImagePath, 1u);
+            Module1.CStringA_delDtor(m_pstrImagePath, 1u);
             m_pstrImagePath = null;
         }
         if (m_pStartTime != null)
@@ -193,8 +193,8 @@ internal partial class OneClickCopyGrid : CGridWrapper
     protected unsafe int IsSameDisc()
     {
         int result;
-        CDrvManager* drvMgr = Module1.jia(m_pBurnMgr);
-        if (Module1.jmz(drvMgr) == Module1.jmx(drvMgr))
+        CDrvManager* drvMgr = Module1.GetDrvManager(m_pBurnMgr);
+        if (Module1.GetSourceDrive(drvMgr) == Module1.GetTargetDrive(drvMgr))
         {
             result = 1;
         }
@@ -256,7 +256,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
 
     protected unsafe int CheckSourceImage()
     {
-        int result = Module1.PathFileExistsA(Module1.nce((bm*)m_pstrImagePath));
+        int result = Module1.PathFileExistsA(Module1.CSimpleStringA_GetString((CSimpleStringA*)m_pstrImagePath));
         return result;
     }
 
@@ -267,7 +267,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     protected unsafe int EraseTarget(int bFullErase)
     {
         int result;
-        int num = Module1.jno(Module1.jia(m_pBurnMgr), bFullErase);
+        int num = Module1.EraseDisc(Module1.GetDrvManager(m_pBurnMgr), bFullErase);
         if (num < 0)
         {
             MB_ERR(1048u, 1027u);
@@ -357,7 +357,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     /// </summary>
     public unsafe int DeviceChange(uint nEventType, uint dwData)
     {
-        Module1.mht(Module1.GetMainDataMgr(), nEventType, dwData);
+        Module1.NotifyDeviceChange(Module1.GetMainDataMgr(), nEventType, dwData);
         switch (nEventType)
         {
         case 32768u:

@@ -16,7 +16,7 @@ internal partial class OneClickCopyGrid
         m_bCanExist = true;
         m_pBurnMgr = CGridMgr.mainGrid._DiscUtilityGrid.GetBurnMgr();
         m_pstrImagePath = Module1.NewString();
-        m_pStartTime = Module1.jpg((COleDateTime*)Module1.@new(12u));
+        m_pStartTime = Module1.COleDateTime_ctor((COleDateTime*)Module1.@new(12u));
         m_pcmbSource = (ComboBox)m_pGrid.FindName("SourceComboBox");
         m_pcmbTarget = (ComboBox)m_pGrid.FindName("DeviceComboBox");
         m_pcmbWriteMethod = (ComboBox)m_pGrid.FindName("WriteMethodComboBox");
@@ -88,7 +88,7 @@ internal partial class OneClickCopyGrid
     /// </summary>
     protected unsafe void OnComboBoxSelectionChanged(object sender, SelectionChangedEventArgs args)
     {
-        Module1.SetDrives(Module1.jia(m_pBurnMgr), SelectedId(m_pcmbSource), SelectedId(m_pcmbTarget));
+        Module1.SetDrives(Module1.GetDrvManager(m_pBurnMgr), SelectedId(m_pcmbSource), SelectedId(m_pcmbTarget));
         if (sender == m_pcmbTarget)
         {
             UpdateWriteSpeed();
@@ -125,13 +125,13 @@ internal partial class OneClickCopyGrid
 
     protected unsafe void InitSourceDriver()
     {
-        FillCombo(m_pcmbSource, Module1.GetDriveNames(Module1.jia(m_pBurnMgr)), 0);
+        FillCombo(m_pcmbSource, Module1.GetDriveNames(Module1.GetDrvManager(m_pBurnMgr)), 0);
     }
 
     /// <summary>The second drive is the first target, so source and target differ when they can.</summary>
     protected unsafe void InitTargetDriver()
     {
-        FillCombo(m_pcmbTarget, Module1.GetDriveNames(Module1.jia(m_pBurnMgr)), 1);
+        FillCombo(m_pcmbTarget, Module1.GetDriveNames(Module1.GetDrvManager(m_pBurnMgr)), 1);
     }
 
     protected void InitCbxWriteMethod()
@@ -145,7 +145,7 @@ internal partial class OneClickCopyGrid
     /// </summary>
     protected unsafe int CheckDiscSource()
     {
-        CDrvManager* pDrvMgr = Module1.jia(m_pBurnMgr);
+        CDrvManager* pDrvMgr = Module1.GetDrvManager(m_pBurnMgr);
         uint nTextID = 0;
         if (IsSrcImage() != 0)
         {
@@ -154,7 +154,7 @@ internal partial class OneClickCopyGrid
                 nTextID = 1857u;
             }
         }
-        else if (Module1.IsDiscBlank(pDrvMgr, Module1.jmz(pDrvMgr)) != 0)
+        else if (Module1.IsDiscBlank(pDrvMgr, Module1.GetSourceDrive(pDrvMgr)) != 0)
         {
             nTextID = 1858u;
         }
@@ -176,8 +176,8 @@ internal partial class OneClickCopyGrid
     /// </summary>
     protected unsafe int CheckDiscTarget()
     {
-        CDrvManager* pDrvMgr = Module1.jia(m_pBurnMgr);
-        if (!IsRecordToDevice() || Module1.IsDiscBlank(pDrvMgr, Module1.jmx(pDrvMgr)) != 0)
+        CDrvManager* pDrvMgr = Module1.GetDrvManager(m_pBurnMgr);
+        if (!IsRecordToDevice() || Module1.IsDiscBlank(pDrvMgr, Module1.GetTargetDrive(pDrvMgr)) != 0)
         {
             return 1;
         }
@@ -201,7 +201,7 @@ internal partial class OneClickCopyGrid
             return 0;
         }
         string strSourceImage = IsSrcImage() != 0 ? Module1.GetString(m_pstrImagePath) : null;
-        if (Module1.StartDiscCopy(Module1.jia(m_pBurnMgr), strSourceImage, strTargetImage, m_nCopies) < 0)
+        if (Module1.StartDiscCopy(Module1.GetDrvManager(m_pBurnMgr), strSourceImage, strTargetImage, m_nCopies) < 0)
         {
             return 0;
         }
@@ -228,7 +228,7 @@ internal partial class OneClickCopyGrid
         // The erase page may have handed another target to the shared drive manager.
         OnComboBoxSelectionChanged(null, null);
         m_nCopies = Convert.ToInt32(m_ptbCopyNumber.Text);
-        Module1.jpg(m_pStartTime);
+        Module1.COleDateTime_ctor(m_pStartTime);
         EnableOtherUI(false);
         DiscToDisc();
         // Nothing runs after a refused check or a declined erase: the other panes come back.

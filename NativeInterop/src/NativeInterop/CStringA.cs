@@ -9,18 +9,18 @@ namespace NativeInterop
     /// passed to native helpers.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
-    internal unsafe struct PointerPairOps
+    internal unsafe struct CStringA
     {
         [SpecialName]
-        public static unsafe void ConnectNodes(PointerPairOps* first, PointerPairOps* second)
+        public static unsafe void CopyFrom(CStringA* pDst, CStringA* pSrc)
         {
-            Module1.nch(first, second);
+            Module1.CStringA_operator_assign(pDst, pSrc);
         }
 
         [SpecialName]
-        public static unsafe void ReleaseNode(PointerPairOps* node)
+        public static unsafe void Destroy(CStringA* pArg0)
         {
-            Module1.nck(node);
+            Module1.CStringA_dtor(pArg0);
         }
 
     }
