@@ -39,14 +39,14 @@ internal static class CStubSettings
 
     public static string Get(string strKey, string strDefault)
     {
-        string str;
-        return Values.TryGetValue(strKey, out str) && str.Length > 0 ? str : strDefault;
+        string strValue;
+        return Values.TryGetValue(strKey, out strValue) && strValue.Length > 0 ? strValue : strDefault;
     }
 
     public static int GetInt(string strKey, int nDefault)
     {
-        int n;
-        return int.TryParse(Get(strKey, null), out n) ? n : nDefault;
+        int nValue;
+        return int.TryParse(Get(strKey, null), out nValue) ? nValue : nDefault;
     }
 
     /// <summary>The value split at '|', empty parts left out; a missing key gives none.</summary>

@@ -351,15 +351,15 @@ internal static unsafe partial class Module1
     /// <summary>The number of discs the planned size fills (at least one).</summary>
     public static int GetDiscCount(CMainDataMgr* pMgr)
     {
-        int nDisc = GetDiscSize(pMgr);
-        return nDisc > 0 ? Math.Max(1, (DVDTask.m_nSourceMB + nDisc - 1) / nDisc) : 1;
+        int nDiscSize = GetDiscSize(pMgr);
+        return nDiscSize > 0 ? Math.Max(1, (DVDTask.m_nSourceMB + nDiscSize - 1) / nDiscSize) : 1;
     }
 
     /// <summary>MB on disc nIndex (1-based): the discs before the last are full.</summary>
     public static int GetDiscUsedSize(CMainDataMgr* pMgr, int nIndex)
     {
-        int nDisc = GetDiscSize(pMgr);
-        return nIndex < GetDiscCount(pMgr) ? nDisc : DVDTask.m_nSourceMB - nDisc * (nIndex - 1);
+        int nDiscSize = GetDiscSize(pMgr);
+        return nIndex < GetDiscCount(pMgr) ? nDiscSize : DVDTask.m_nSourceMB - nDiscSize * (nIndex - 1);
     }
 
     /// <summary>Nonzero while a source is open.</summary>

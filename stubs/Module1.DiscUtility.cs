@@ -24,8 +24,8 @@ internal static unsafe partial class Module1
         foreach (DriveInfo drive in DriveInfo.GetDrives())
             if (drive.DriveType == DriveType.CDRom)
                 drives.m_drives.Add(drive.RootDirectory.FullName);
-        foreach (string str in CStubSettings.GetList("DriveFolders"))
-            drives.m_drives.Add(Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(str)).FullName);
+        foreach (string strFolder in CStubSettings.GetList("DriveFolders"))
+            drives.m_drives.Add(Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(strFolder)).FullName);
         *(CDrvManager**)p = NewBlock<CDrvManager>(drives);
         return p;
     }
@@ -80,16 +80,16 @@ internal static unsafe partial class Module1
         string[] entries = ListFiles(strDrive, bFullErase != 0);
         CStubJob job = CStubJob.Start(entries.Length, j =>
         {
-            foreach (string str in entries.TakeWhile(s => !j.Cancelled))
+            foreach (string strEntry in entries.TakeWhile(s => !j.Cancelled))
             {
-                if (Directory.Exists(str))
-                    Directory.Delete(str, true);
+                if (Directory.Exists(strEntry))
+                    Directory.Delete(strEntry, true);
                 else
-                    File.Delete(str);
+                    File.Delete(strEntry);
                 j.Advance(1);
             }
-            foreach (string str in Directory.GetDirectories(strDrive).TakeWhile(s => !j.Cancelled))
-                Directory.Delete(str, true);
+            foreach (string strDir in Directory.GetDirectories(strDrive).TakeWhile(s => !j.Cancelled))
+                Directory.Delete(strDir, true);
         });
         return job == null ? -1 : 0;
     }
@@ -116,8 +116,8 @@ internal static unsafe partial class Module1
                 else if (strSourceImage == null && strTargetImage != null)
                     PackImage(j, strSource, files, strTargetImage);
                 else
-                    foreach (string str in files.TakeWhile(s => !j.Cancelled))
-                        j.CopyFile(str, strTargetImage ?? Path.Combine(strTarget, RelativePath(str, strSource)));
+                    foreach (string strFile in files.TakeWhile(s => !j.Cancelled))
+                        j.CopyFile(strFile, strTargetImage ?? Path.Combine(strTarget, RelativePath(strFile, strSource)));
             }
         });
         return job == null ? -1 : 0;
@@ -147,10 +147,10 @@ internal static unsafe partial class Module1
     private static void PackImage(CStubJob job, string strSource, string[] files, string strImage)
     {
         using (BinaryWriter writer = new BinaryWriter(File.Create(strImage)))
-            foreach (string str in files.TakeWhile(s => !job.Cancelled))
-                using (FileStream src = File.OpenRead(str))
+            foreach (string strFile in files.TakeWhile(s => !job.Cancelled))
+                using (FileStream src = File.OpenRead(strFile))
                 {
-                    writer.Write(RelativePath(str, strSource));
+                    writer.Write(RelativePath(strFile, strSource));
                     writer.Write(src.Length);
                     job.CopyStream(src, writer.BaseStream);
                 }

@@ -28,11 +28,11 @@ internal class CButtonInfo : IDisposable
 
     //------------------------------------------------------------------ 
     // Function:     Dispose
-    // Parameter:    bool b
+    // Parameter:    bool bDisposing
     // Return:       void
     // Description:  析构函数
     //------------------------------------------------------------------ 
-    protected virtual void Dispose(bool b)
+    protected virtual void Dispose(bool bDisposing)
     {
     }
 

@@ -92,8 +92,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     this.AddMergedResource(CGridMgr.resources[11]);
     this.AddMergedResource(CGridMgr.resources[13]);
     this.AddMergedResource(CGridMgr.resources[14]);
-    bool flag = true;
-    return flag;
+    return true;
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
@@ -173,8 +172,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public unsafe void OnAddImage(object sender, RoutedEventArgs args)
   {
-    int index = Module1.AddDVDImage(Module1.GetMainDataMgr(), (IMessageDefine*) this.m_pMsg);
-    if (index == 0)
+    if (Module1.AddDVDImage(Module1.GetMainDataMgr(), (IMessageDefine*) this.m_pMsg) == 0)
       return;
     this.LoadImageInVD();
     this.UpdateSourceCombox();
@@ -260,8 +258,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public int GetDestComboNums()
   {
-    int count = this.m_pTargetComb.Items.Count;
-    return count;
+    return this.m_pTargetComb.Items.Count;
   }
 
   /// <summary>
@@ -274,9 +271,9 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       return;
     ComboBoxItem comboBoxItem = (ComboBoxItem) this.m_pProfileComb.SelectedItem;
     int hashCode = comboBoxItem.DataContext.GetHashCode();
-    int num = (int) Module1.GetProfileCount(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
+    int nCount = (int) Module1.GetProfileCount(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
     CIMCProfile* cimcProfile = (CIMCProfile*) null;
-    for (int index = 0; index < num; ++index)
+    for (int index = 0; index < nCount; ++index)
     {
       cimcProfile = Module1.GetProfile(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index);
       if (cimcProfile != null)
@@ -331,7 +328,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     TreeListViewItem parent = (TreeListViewItem) null;
     if (this.m_pTreeListView.Items.Count <= 0)
       return;
-    int dc = Module1.GetDVDTitleCount(Module1.GetMainDataMgr());
+    int nTitleCount = Module1.GetDVDTitleCount(Module1.GetMainDataMgr());
     int index1 = 0;
     bool flag2 = false;
     bool flag3 = false;
@@ -384,44 +381,44 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       Module1.KeepDVDMenu(Module1.GetMainDataMgr(), flag1);
       Module1.ApplyDVDMenu(Module1.GetMainDataMgr());
     }
-    for (int index2 = 0; index2 < dc; ++index2)
+    for (int index2 = 0; index2 < nTitleCount; ++index2)
     {
       // Titles for which IsDVDTitleEmpty returns nonzero keep their current row state. The title
       // number passed is 1-based (index2 + 1).
       if (Module1.IsDVDTitleEmpty(Module1.GetMainDataMgr(), (uint) (index2 + 1)) != 0)
         continue;
       CheckState nState = Module1.GetDVDTitleState(Module1.GetMainDataMgr(), index2);
-      bool flag4;
-      bool flag5;
+      bool bTitleChecked;
+      bool bTitleEnabled;
       switch (nState)
       {
         case CheckState.Unchecked:
-          flag4 = false;
-          flag5 = true;
+          bTitleChecked = false;
+          bTitleEnabled = true;
           break;
         case CheckState.Indeterminate:
-          flag4 = false;
-          flag5 = false;
+          bTitleChecked = false;
+          bTitleEnabled = false;
           break;
         case CheckState.Checked:
-          flag4 = true;
-          flag5 = false;
+          bTitleChecked = true;
+          bTitleEnabled = false;
           break;
         // An unknown state leaves the row checked and still editable.
         default:
-          flag4 = true;
-          flag5 = true;
+          bTitleChecked = true;
+          bTitleEnabled = true;
           break;
       }
       TreeListViewItem treeListViewItem2 = (TreeListViewItem) this.m_pTreeListView.Items[index2 + index1];
-      bool? nullable2 = (bool?) flag4;
+      bool? nullable2 = bTitleChecked;
       ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).CheckedBtn.IsChecked = nullable2;
-      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).CheckedBtn.IsEnabled = flag5;
+      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).CheckedBtn.IsEnabled = bTitleEnabled;
       if (1150U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
         ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = true;
       else if (1151U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
       {
-        if (flag4)
+        if (bTitleChecked)
           ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = true;
         else
           ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = false;
@@ -433,9 +430,9 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       for (int index3 = 0; index3 < count; ++index3)
       {
         TreeListViewItem treeListViewItem3 = (TreeListViewItem) ((ItemsControl) treeListViewItem2).Items[index3];
-        bool? nullable3 = (bool?) flag4;
+        bool? nullable3 = bTitleChecked;
         ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem3).Header).CheckedBtn.IsChecked = nullable3;
-        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem3).Header).CheckedBtn.IsEnabled = flag5;
+        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem3).Header).CheckedBtn.IsEnabled = bTitleEnabled;
       }
     }
     Module1.ApplyDVDTitleStates(Module1.GetMainDataMgr());
@@ -449,8 +446,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   {
     ComboBoxItem comboBoxItem = (ComboBoxItem) this.m_pProfileComb.SelectedItem;
     int hashCode = comboBoxItem.DataContext.GetHashCode();
-    int num = hashCode;
-    return num;
+    return hashCode;
   }
 
   /// <summary>
@@ -503,20 +499,19 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     CBackupMgr* backupMgrPtr = *(CBackupMgr**) Module1.GetMainDataMgr();
     uint nOutputMode = (uint) *(int*) ((byte*) backupMgrPtr + OutputModeOffset);
     int nTargetSize = *(int*) ((byte*) backupMgrPtr + TargetSizeOffset);
-    int num;
+    int nTargetType;
     // Target size maps to a code: 8500 gives 1504, 4850 gives 1300, and anything else gives 1299.
     if (nTargetSize == 8500)
-      num = 1504;
+      nTargetType = 1504;
     else if (nTargetSize == 4850)
-      num = 1300;
+      nTargetType = 1300;
     else
-      num = 1299;
-    int index = num;
+      nTargetType = 1299;
     switch ((int) nOutputMode)
     {
       case 0:
       case 22:
-        if (index != 1299 && index != 1300)
+        if (nTargetType != 1299 && nTargetType != 1300)
         {
           bFitOneDisc = 0;
           break;
@@ -559,23 +554,23 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   /// </summary>
   protected unsafe int IsSrcLess(uint nOutputMode)
   {
-    int num1 = 0;
+    int bSrcLess = 0;
     CBackupMgr* backupMgrPtr = *(CBackupMgr**) Module1.GetMainDataMgr();
     int mode = *(int*) ((byte*) backupMgrPtr + OutputModeOffset);
     int nTargetSize = *(int*) ((byte*) backupMgrPtr + TargetSizeOffset);
     // PlanOutputSize runs before the size query, presumably so the GetDiscSize, GetDiscCount and
     // GetDiscUsedSize values reflect the current settings.
     Module1.PlanOutputSize(backupMgrPtr);
-    int num2 = Module1.GetDiscSize(Module1.GetMainDataMgr());
-    int nInfoIndex1 = Module1.GetDiscCount(Module1.GetMainDataMgr());
-    int nInfoIndex2 = Module1.GetDiscUsedSize(Module1.GetMainDataMgr(), nInfoIndex1);
+    int nDiscSize = Module1.GetDiscSize(Module1.GetMainDataMgr());
+    int nDiscCount = Module1.GetDiscCount(Module1.GetMainDataMgr());
+    int nLastDiscSize = Module1.GetDiscUsedSize(Module1.GetMainDataMgr(), nDiscCount);
     // Total size = GetDiscSize × (GetDiscCount − 1) + GetDiscUsedSize. For example, 4000, 2 and 500
     // give 4500, which is below a 4850 target, so the source counts as fitting.
-    int num4 = num2 * (nInfoIndex1 - 1) + nInfoIndex2;
-    if (num4 <= nTargetSize)
+    int nTotalSize = nDiscSize * (nDiscCount - 1) + nLastDiscSize;
+    if (nTotalSize <= nTargetSize)
     {
       this.m_bEnableFitToOneBtn = false;
-      num1 = 1;
+      bSrcLess = 1;
     }
     else
     {
@@ -584,22 +579,22 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
         case 3:
         case 4:
         case 6:
-          if (num2 == 0 && Module1.IsDVDSourceOpen(backupMgrPtr) != 0)
+          if (nDiscSize == 0 && Module1.IsDVDSourceOpen(backupMgrPtr) != 0)
           {
-            num1 = 1;
+            bSrcLess = 1;
             break;
           }
           // The source counts as less only if the total is smaller than a single GetDiscSize unit. A
           // first unit of 0 with IsDVDSourceOpen nonzero also counts as less.
-          num1 = num4 < Module1.GetDiscSize(Module1.GetMainDataMgr()) ? 1 : 0;
+          bSrcLess = nTotalSize < Module1.GetDiscSize(Module1.GetMainDataMgr()) ? 1 : 0;
           break;
         default:
           this.m_bEnableFitToOneBtn = true;
-          num1 = 0;
+          bSrcLess = 0;
           break;
       }
     }
-    return num1;
+    return bSrcLess;
   }
 
   protected unsafe void ResetQualityLevel()

@@ -55,10 +55,10 @@ internal partial class CConvertDVDGrid
             this.ON_TOGGLE_BTN_CLICK(this.m_pFitBtn, new RoutedEventHandler(this.OnFitToOneDisc));
             this.m_pTreeListView.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(this.OnTitleSelected);
             // The profiles are the data manager's list; an item's id is its position there.
-            int num = (int) Module1.GetProfileCount(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
-            for (int index = 0; index < num; ++index)
+            int nCount = (int) Module1.GetProfileCount(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
+            for (int index = 0; index < nCount; ++index)
                 AddComboItem(this.m_pProfileComb, Module1.GetProfileName(Module1.GetProfile(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index)), index);
-            this.m_pProfileComb.SelectedIndex = Module1.GetProfileId() < num ? Module1.GetProfileId() : 0;
+            this.m_pProfileComb.SelectedIndex = Module1.GetProfileId() < nCount ? Module1.GetProfileId() : 0;
             uint nScope = Module1.GetDVDScope(Module1.GetMainDataMgr());
             this.m_pEntireDiscBtn.IsChecked = nScope == 1150U;
             this.m_pMainMovieBtn.IsChecked = nScope == 1151U;

@@ -30,9 +30,9 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
 
     protected System.Windows.Controls.Button m_pMonitorFolder;
 
-    protected System.Windows.Controls.Button m_pAddFile1;
+    protected System.Windows.Controls.Button m_pAddFile;
 
-    protected System.Windows.Controls.Button m_pAddFile2;
+    protected System.Windows.Controls.Button m_pInternetCopy;
 
     protected System.Windows.Controls.Button m_pDel;
 
@@ -75,8 +75,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
 
     public int GetDestComboNums()
     {
-        int result = m_pComboDest.Items.Count;
-        return result;
+        return m_pComboDest.Items.Count;
     }
 
     public void SelectProfileIndex(int nId)
@@ -86,8 +85,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
 
     public int GetProfileComboNums()
     {
-        int result = m_pComboProfile.Items.Count;
-        return result;
+        return m_pComboProfile.Items.Count;
     }
 
     public unsafe void SetDefSelProfile()
@@ -103,27 +101,26 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
             // The item's DataContext hash is used as the profile position; for an int DataContext
             // this is the value itself.
             int hashCode = comboBoxItem.DataContext.GetHashCode();
-            int num = (int)Module1.GetProfileCount(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
-            CIMCProfile* ptr = null;
+            int nProfileCount = (int)Module1.GetProfileCount(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
+            CIMCProfile* pProfile = null;
             int i = 0;
             // Exactly one profile, the one whose position matches, is marked true and all others
             // false; null entries are skipped.
-            while (i < num)
+            while (i < nProfileCount)
             {
-                ptr = Module1.GetProfile(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 24, i);
-                if (ptr != null)
+                pProfile = Module1.GetProfile(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 24, i);
+                if (pProfile != null)
                 {
                     if (hashCode == i)
                     {
-                        Module1.SelectProfile(ptr, true);
+                        Module1.SelectProfile(pProfile, true);
                     }
                     else
                     {
-                        Module1.SelectProfile(ptr, false);
+                        Module1.SelectProfile(pProfile, false);
                     }
                 }
-                int num2 = i + 1;
-                i = num2;
+                i++;
             }
         }
     }
@@ -225,8 +222,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         System.Windows.Controls.ComboBoxItem comboBoxItem = null;
         comboBoxItem = (System.Windows.Controls.ComboBoxItem)m_pComboProfile.SelectedItem;
         int hashCode = comboBoxItem.DataContext.GetHashCode();
-        int result;
-        return result = hashCode;
+        return hashCode;
     }
 
     public unsafe bool NowBeFileOrNot(int* pId)
@@ -264,14 +260,14 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
     {
         // FindConvertFile maps nId to a list position, and the same position is used for both the
         // list box and the native data.
-        int num = Module1.FindConvertFile(m_pDataForConvertFile, nId);
+        int nPos = Module1.FindConvertFile(m_pDataForConvertFile, nId);
         // The visible entry is removed only in file mode, but the native entry is removed in both
         // modes.
         if (m_bFileNotFolder)
         {
-            m_pListBoxView.Items.RemoveAt(num);
+            m_pListBoxView.Items.RemoveAt(nPos);
         }
-        Module1.RemoveConvertFile(m_pDataForConvertFile, num);
+        Module1.RemoveConvertFile(m_pDataForConvertFile, nPos);
     }
 
     /// <summary>
@@ -289,36 +285,34 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         // This caps the byte count so that 4 * count cannot wrap; for example, 3 items take 12
         // bytes, and more than 1073741823 requests uint.MaxValue.
         uint nSize = (nValue <= 1073741823) ? (nValue * 4) : uint.MaxValue;
-        int* ptr = (int*)Module1.new_array(nSize);
-        m_pSelectedArray = ptr;
-        int* ptr2 = m_pSelectedArray;
-        int num = m_pListBoxView.Items.Count;
-        int num2 = 0;
-        int num3 = num - 1;
+        m_pSelectedArray = (int*)Module1.new_array(nSize);
+        int* pSlot = m_pSelectedArray;
+        int nItemCount = m_pListBoxView.Items.Count;
+        int nFound = 0;
+        int nIndex = nItemCount - 1;
         // Walks from the last item to the first, so indices are stored in descending order; the
         // loop stops once nCount are found.
         while (true)
         {
-            if (num3 >= 0)
+            if (nIndex >= 0)
             {
-                System.Windows.Controls.ListBoxItem itemAt = (System.Windows.Controls.ListBoxItem)m_pListBoxView.Items.GetItemAt(num3);
+                System.Windows.Controls.ListBoxItem itemAt = (System.Windows.Controls.ListBoxItem)m_pListBoxView.Items.GetItemAt(nIndex);
                 if (itemAt.IsSelected)
                 {
-                    *ptr2 = num3;
-                    num2++;
-                    if (num2 == nCount)
+                    *pSlot = nIndex;
+                    nFound++;
+                    if (nFound == nCount)
                     {
                         break;
                     }
-                    ptr2 = (int*)((nint)ptr2 + 4);
+                    pSlot++;
                 }
             }
             else
             {
                 break;
             }
-            int num4 = num3 - 1;
-            num3 = num4;
+            nIndex--;
         }
     }
 

@@ -34,24 +34,24 @@ internal partial class CConvertFileGrid
         m_pTargetText = (TextBlock)m_pGrid.FindName("TargetText");
         m_pProfileText = (TextBlock)m_pGrid.FindName("ProfileText");
         m_pRequireSpaceText = (TextBlock)m_pGrid.FindName("RequireSpaceText");
-        m_pAddFile1 = (Button)m_pGrid.FindName("BrowserBtn_Resource");
+        m_pAddFile = (Button)m_pGrid.FindName("BrowserBtn_Resource");
         m_pMonitorFolder = (Button)m_pGrid.FindName("Monitor_Folder");
-        m_pAddFile2 = (Button)m_pGrid.FindName("InternetCopy");
+        m_pInternetCopy = (Button)m_pGrid.FindName("InternetCopy");
         m_pDel = (Button)m_pGrid.FindName("DeleteBtn");
         m_pDest = (Button)m_pGrid.FindName("BrowserBtn_Destination");
         m_pSourceText.Text = LoadResString(1707);
         m_pTargetText.Text = LoadResString(1708);
         m_pProfileText.Text = LoadResString(1709);
-        m_pAddFile1.Content = LoadResString(1810);
+        m_pAddFile.Content = LoadResString(1810);
         m_pMonitorFolder.Content = LoadResString(1811);
-        m_pAddFile2.Content = LoadResString(1812);
+        m_pInternetCopy.Content = LoadResString(1812);
         m_pDel.Content = LoadResString(1813);
         m_pDest.Content = LoadResString(1702);
         UpdateDestCombox();
         // The profiles are the data manager's, as SetDefSelProfile reads them; an item's
         // DataContext is the profile's position.
-        int num = (int)Module1.GetProfileCount(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
-        for (int i = 0; i < num; i++)
+        int nProfileCount = (int)Module1.GetProfileCount(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 28);
+        for (int i = 0; i < nProfileCount; i++)
         {
             ComboBoxItem comboBoxItem = new ComboBoxItem();
             comboBoxItem.Content = Module1.GetProfileName(Module1.GetProfile(*(int*)((nint)Module1.GetMainDataMgr() + 8) + 24, i));

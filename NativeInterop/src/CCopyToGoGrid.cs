@@ -60,17 +60,17 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
         // The checkbox's DataContext hash serves as the item id passed to the native list.
         int hashCode = checkBox.DataContext.GetHashCode();
         System.Nullable<bool> isChecked = checkBox.IsChecked;
-        int num;
+        int nChecked;
         // An unchecked or indeterminate (null) box both count as 0.
         if (isChecked == true)
         {
-            num = 1;
+            nChecked = 1;
         }
         else
         {
-            num = 0;
+            nChecked = 0;
         }
-        Module1.CheckCopyToGoItem(m_CopyToGoList, hashCode, num);
+        Module1.CheckCopyToGoItem(m_CopyToGoList, hashCode, nChecked);
         // After the check state changes, UpdateCopyToGoCheckedSize runs and the space bar is redrawn.
         Module1.UpdateCopyToGoCheckedSize(m_CopyToGoList);
         UpdateDiscSpaceBar();
@@ -111,33 +111,32 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
         Module1.NotifyDeviceChange(Module1.GetMainDataMgr(), nEventType, dwData);
         if (nEventType == 32768)
         {
-            _DEV_BROADCAST_HDR* ptr4 = (_DEV_BROADCAST_HDR*)dwData;
+            _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
             // Only volume broadcasts whose flag field is zero add or remove a device, keyed by the
             // disc label from the unit field.
-            if (*(int*)((nint)ptr4 + 4) == 2)
+            if (*(int*)((nint)pHdr + 4) == 2)
             {
-                _DEV_BROADCAST_VOLUME* ptr3 = (_DEV_BROADCAST_VOLUME*)ptr4;
-                if (*(ushort*)((nint)ptr3 + 16) == 0)
+                _DEV_BROADCAST_VOLUME* pVolume = (_DEV_BROADCAST_VOLUME*)pHdr;
+                if (*(ushort*)((nint)pVolume + 16) == 0)
                 {
-                    AddDevice(Module1.GetDiscLabel((uint)(*(int*)((nint)ptr3 + 12))));
+                    AddDevice(Module1.GetDiscLabel((uint)(*(int*)((nint)pVolume + 12))));
                 }
             }
         }
         else if (nEventType == 32772)
         {
-            _DEV_BROADCAST_HDR* ptr2 = (_DEV_BROADCAST_HDR*)dwData;
-            if (*(int*)((nint)ptr2 + 4) == 2)
+            _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
+            if (*(int*)((nint)pHdr + 4) == 2)
             {
-                _DEV_BROADCAST_VOLUME* ptr = (_DEV_BROADCAST_VOLUME*)ptr2;
-                if (*(ushort*)((nint)ptr + 16) == 0)
+                _DEV_BROADCAST_VOLUME* pVolume = (_DEV_BROADCAST_VOLUME*)pHdr;
+                if (*(ushort*)((nint)pVolume + 16) == 0)
                 {
-                    DeleteDevice(Module1.GetDiscLabel((uint)(*(int*)((nint)ptr + 12))));
+                    DeleteDevice(Module1.GetDiscLabel((uint)(*(int*)((nint)pVolume + 12))));
                 }
             }
         }
         // Always returns 1, whatever the event.
-        int result = 1;
-        return result;
+        return 1;
     }
 
     public unsafe void GetNavigatorMenu(CMenu* pMenu)

@@ -79,9 +79,6 @@ internal partial class CDeviceListGrid : CGridWrapper
 
     public unsafe CDeviceListGrid(string pStrName) : base(pStrName, Module1.AfxGetResourceHandle())
     {
-        string text2 = null;
-        string text3 = null;
-        text2 = null;
         bool success = false;
         try
         {
@@ -98,11 +95,9 @@ internal partial class CDeviceListGrid : CGridWrapper
 
             this.m_devicePanel = (StackPanel)base.m_pGrid.FindName("DeviceList");
             this.m_backwardBtn = (Button)base.m_pGrid.FindName("BackwardBtn");
-            text3 = base.LoadResString(1713);
-            this.m_backwardBtn.ToolTip = text3;
+            this.m_backwardBtn.ToolTip = base.LoadResString(1713);
             this.m_foewardBtn = (Button)base.m_pGrid.FindName("FoewardBtn");
-            text2 = base.LoadResString(1714);
-            this.m_foewardBtn.ToolTip = text2;
+            this.m_foewardBtn.ToolTip = base.LoadResString(1714);
             InitDeviceList();
             success = true;
         }
@@ -253,11 +248,9 @@ internal partial class CDeviceListGrid : CGridWrapper
     protected unsafe void OnPortableDevice(object sender, RoutedEventArgs args)
     {
         string name = null;
-        int num = 0;
+        int nEntry = 0;
         SubTask_Type type = SubTask_Type.OneClickCopy;
         TextBlock textBlock = null;
-        string text3 = null;
-        string text4 = null;
         StyleID2Name styleID2Name = null;
 
         // Only radio buttons created by CreateDeviceBtn carry a name ending in "_Btn" that maps
@@ -280,32 +273,28 @@ internal partial class CDeviceListGrid : CGridWrapper
             // Stays Unknown when no table entry matches, which then reaches SetPortableDeviceType
             // and its default branch.
             type = SubTask_Type.Unknown;
-            for (num = 0; num < CGridMgr.deviceBtnStyleID2Name.Count; num = num + 1)
+            for (nEntry = 0; nEntry < CGridMgr.deviceBtnStyleID2Name.Count; nEntry = nEntry + 1)
             {
-                styleID2Name = (StyleID2Name)CGridMgr.deviceBtnStyleID2Name[num];
+                styleID2Name = (StyleID2Name)CGridMgr.deviceBtnStyleID2Name[nEntry];
                 if (styleID2Name.Name == name)
                 {
                     type = styleID2Name.Id;
-                    this.m_nSelectVisibleBtn = num;
+                    this.m_nSelectVisibleBtn = nEntry;
                     break;
                 }
             }
-            Task_Type t = ((CDVDCopyApp*)Module1.AfxGetApp())->m_eCurrentTaskType;
+            Task_Type eTaskType = ((CDVDCopyApp*)Module1.AfxGetApp())->m_eCurrentTaskType;
             // Comparison tasks show fixed text for copy or erase only; other tasks show a prefix
             // string followed by the device name.
-            if (t != Task_Type.COMPARISON)
+            if (eTaskType != Task_Type.COMPARISON)
             {
-                if (t == Task_Type.BACKUP)
+                if (eTaskType == Task_Type.BACKUP)
                 {
-                    text4 = base.LoadResString(1128);
-                    text4 = text4 + GetPortableDeviceString(type);
-                    textBlock.Text = text4;
+                    textBlock.Text = base.LoadResString(1128) + GetPortableDeviceString(type);
                 }
                 else
                 {
-                    text3 = base.LoadResString(1060);
-                    text3 = text3 + GetPortableDeviceString(type);
-                    textBlock.Text = text3;
+                    textBlock.Text = base.LoadResString(1060) + GetPortableDeviceString(type);
                 }
             }
             else
@@ -599,20 +588,20 @@ internal partial class CDeviceListGrid : CGridWrapper
     /// </summary>
     private void CheckDeviceBtn(RadioButton deviceBtn)
     {
-        int num;
+        int nEntry;
         StyleID2Name styleID2Name = null;
-        string str2 = null;
+        string strBtnName = null;
         if (deviceBtn == null)
         {
             return;
         }
-        for (num = 0; num < CGridMgr.deviceBtnStyleID2Name.Count; num = num + 1)
+        for (nEntry = 0; nEntry < CGridMgr.deviceBtnStyleID2Name.Count; nEntry = nEntry + 1)
         {
-            styleID2Name = (StyleID2Name)CGridMgr.deviceBtnStyleID2Name[num];
+            styleID2Name = (StyleID2Name)CGridMgr.deviceBtnStyleID2Name[nEntry];
             if (styleID2Name != null && styleID2Name.Id == this.m_eSubTaskType)
             {
-                str2 = styleID2Name.Name + "_Btn";
-                if (str2.Equals(deviceBtn.Name))
+                strBtnName = styleID2Name.Name + "_Btn";
+                if (strBtnName.Equals(deviceBtn.Name))
                 {
                     deviceBtn.IsChecked = true;
                     break;

@@ -60,8 +60,7 @@ partial class CPreviewGrid : CGridWrapper
     /// </summary>
     void OnFinalRelease()
     {
-        Border pScreenBorder = null;
-        pScreenBorder = (Border)m_pGrid.FindName("ScreenBorder");
+        Border pScreenBorder = (Border)m_pGrid.FindName("ScreenBorder");
         if (pScreenBorder != null)
         {
             ((CPreviewHostWnd)pScreenBorder.Child).DeletePreviewWnd();
@@ -83,8 +82,7 @@ partial class CPreviewGrid : CGridWrapper
 
         if (m_pMuteToggleBtn != null)
         {
-            bool? flgMute = false;
-            m_pMuteToggleBtn.IsChecked = flgMute;
+            m_pMuteToggleBtn.IsChecked = false;
             m_pMuteToggleBtn.Checked += OnMuteChecked;
             m_pMuteToggleBtn.Unchecked += OnMuteUnChecked;
         }
@@ -223,7 +221,6 @@ partial class CPreviewGrid : CGridWrapper
         HwndHost pPreviewWnd = null;
         if (m_pGrid != null && m_pScreenBorder != null)
         {
-            pPreviewWnd = null;
             // The host window takes the border's size once, at creation. Note that height is
             // passed before width.
             pPreviewWnd = new CPreviewHostWnd(m_pScreenBorder.Height, m_pScreenBorder.Width);
@@ -253,7 +250,6 @@ partial class CPreviewGrid : CGridWrapper
 
         if (m_pGrid != null && m_pPlayBackSlider != null && m_pScreenBorder != null)
         {
-            nCurPlayback = 0;
             nCurPlayback = (int)m_pPlayBackSlider.Value;
             ((CPreviewHostWnd)m_pScreenBorder.Child).SyncPlayBackSlider(nCurPlayback);
             return true;
@@ -294,8 +290,7 @@ partial class CPreviewGrid : CGridWrapper
 
         if (m_pMuteToggleBtn != null)
         {
-            bool? flgMute = bMute;
-            m_pMuteToggleBtn.IsChecked = flgMute;
+            m_pMuteToggleBtn.IsChecked = bMute;
         }
 
     }
@@ -361,9 +356,9 @@ partial class CPreviewGrid : CGridWrapper
     /// <summary>
     /// The hosted window is released before the base grid, even when OnFinalRelease throws.
     /// </summary>
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

@@ -15,8 +15,8 @@ partial class CPreviewHostWnd : HwndHost, IKeyboardInputSink
         bool bSucceeded = false;
         try
         {
-            d_Heigth = height;
-            d_Width = width;
+            m_dHeight = height;
+            m_dWidth = width;
             m_pDataForPreview = null;
             m_pPreviewWnd = null;
 
@@ -225,9 +225,9 @@ partial class CPreviewHostWnd : HwndHost, IKeyboardInputSink
     /// On explicit disposal the native resources are released first, and the finally block makes
     /// sure the base cleanup still runs if that release throws.
     /// </summary>
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {
@@ -244,8 +244,8 @@ partial class CPreviewHostWnd : HwndHost, IKeyboardInputSink
         }
     }
 
-    protected double d_Heigth;
-    protected double d_Width;
+    protected double m_dHeight;
+    protected double m_dWidth;
 
     unsafe public CPreviewWnd* m_pPreviewWnd;
     unsafe public CDataForPreview* m_pDataForPreview; 

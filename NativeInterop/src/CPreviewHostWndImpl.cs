@@ -19,7 +19,7 @@ partial class CPreviewHostWnd
     protected override unsafe HandleRef BuildWindowCore(HandleRef hwndParent)
     {
         ReleaseNativeResources();
-        IntPtr hWnd = CreateWindowExW(0, "STATIC", "", WS_CHILD | WS_VISIBLE, 0, 0, (int)d_Width, (int)d_Heigth,
+        IntPtr hWnd = CreateWindowExW(0, "STATIC", "", WS_CHILD | WS_VISIBLE, 0, 0, (int)m_dWidth, (int)m_dHeight,
                                       hwndParent.Handle, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         m_pPreviewWnd = CPreviewWnd.Create(hWnd);
         m_pDataForPreview = CDataForPreview.Create(m_pPreviewWnd);

@@ -59,12 +59,11 @@ partial class CStausBarGrid : CGridWrapper
     unsafe private CBurningStatusInfo* m_pBurningStatus = null;
 
     /// <summary>
-    /// Despite its name, this only toggles the other panels: setting locks them while a job runs,
-    /// and killing unlocks them again.
+    /// Locks the other panels while a job runs (true) and unlocks them again (false).
     /// </summary>
-    public void SetOrKillTimer(bool bSet)
+    public void LockOtherGrids(bool bLock)
     {
-        if (bSet)
+        if (bLock)
         {
             UpdateOtherGridStatus(false);
 
@@ -91,7 +90,7 @@ partial class CStausBarGrid : CGridWrapper
         pBtn.IsEnabled = bEnable;
     }
 
-    public bool DisableStartBtn(bool bEnable)
+    public bool EnableStartBtn(bool bEnable)
     {
         Button pBtn = null;
 

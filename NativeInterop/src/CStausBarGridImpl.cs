@@ -94,7 +94,7 @@ partial class CStausBarGrid
         if (pBegin())
         {
             SwitchStatusBar(0, string.Format(LoadResString(1738), 0), true);
-            SetOrKillTimer(true);
+            LockOtherGrids(true);
             SetTimer(m_pDispatcherTimer, 500);
         }
     }
@@ -161,7 +161,7 @@ partial class CStausBarGrid
         KillTimer(m_pDispatcherTimer);
         // 1739 done, 1740 failed, 1741 cancelled.
         SwitchStatusBar(nProgress, LoadResString(1739 + (int)pStatus->m_eState - (int)BURN_STATE.BURN_DONE), false);
-        SetOrKillTimer(false);
+        LockOtherGrids(false);
     }
 
     /// <summary>

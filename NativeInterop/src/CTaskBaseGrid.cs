@@ -50,8 +50,7 @@ internal class CTaskBaseGrid : CGridWrapper
     {
         get
         {
-            CDeviceListGrid result = this.m_pDeviceListGrid;
-            return result;
+            return this.m_pDeviceListGrid;
         }
     }
 
@@ -69,7 +68,7 @@ internal class CTaskBaseGrid : CGridWrapper
         {
             CGridMgr.mainGrid.DelaySwitchToXXX();
         }
-        this.OnShowCompelete(this.m_show);
+        this.OnShowComplete(this.m_show);
     }
 
     public virtual void ShowDeviceSelectedGrid()
@@ -88,8 +87,7 @@ internal class CTaskBaseGrid : CGridWrapper
     /// </summary>
     public virtual int DeviceChange(uint nEventType, uint dwData)
     {
-        int result = 1;
-        return result;
+        return 1;
     }
 
     public virtual void ScheduleBeginBurn()
@@ -106,7 +104,6 @@ internal class CTaskBaseGrid : CGridWrapper
     {
         Storyboard storyboard = null;
         DoubleAnimation doubleAnimation = null;
-        doubleAnimation = null;
         if (base.m_pGrid == null)
         {
             return;
@@ -129,18 +126,16 @@ internal class CTaskBaseGrid : CGridWrapper
 
         base.ON_STORYBOARD_COMPLETE(storyboard, new EventHandler(this.OnHideTaskComplete));
 
-        TimeSpan offset = TimeSpan.FromSeconds(duration);
-        Duration duration1 = new Duration(offset);
-        doubleAnimation.Duration = duration1;
+        doubleAnimation.Duration = new Duration(TimeSpan.FromSeconds(duration));
         Storyboard.SetTargetName(doubleAnimation, base.m_pGrid.Name);
         Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath(UIElement.OpacityProperty));
         storyboard.Children.Add(doubleAnimation);
         // Starting on the grid itself lets the target name set above resolve within that grid's
         // name scope.
-        storyboard.Begin((FrameworkElement)base.m_pGrid);
+        storyboard.Begin(base.m_pGrid);
     }
 
-    public virtual void OnShowCompelete(bool show)
+    public virtual void OnShowComplete(bool show)
     {
     }
 

@@ -47,7 +47,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
     /// convert dvd button info
     readonly CButtonInfo m_convertDVDBtnInfo;
     /// copy to go button info
-    readonly CButtonInfo m_copyToGobtnInfo;
+    readonly CButtonInfo m_copyToGoBtnInfo;
     /// disc utility button info
     readonly CButtonInfo m_discUtilityBtnInfo;
     /// convert file button info
@@ -96,7 +96,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
     protected override bool PrepareResource()
     {
         /// BtnTemplate
-        AddMergedResource(CGridMgr.resources[0]);
+        AddMergedResource(CGridMgr.resources[(int)RESOURCE_OFFSET.RESOURCE_BTNSTYLE]);
 
         /// ConvertFileTileTemplate
         AddMergedResource(CGridMgr.resources[5]);
@@ -164,7 +164,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
         if( pPoint->m_TaskType == Task_Type.Task_ConvertAVCHD )
             CGridMgr.mainGrid._ConvertAVCHDGrid.SetDefSelProfile();
 
-        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = 0;
+        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = (int)Task_Type.Task_ConvertDVD;
 
         // Order matters here. The button info is exchanged first, then the point is moved to the
         // top, then the buttons are animated from the new hop counts, and only after that is the
@@ -203,7 +203,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
         if (pPoint->m_TaskType == Task_Type.Task_ConvertFile)
             CGridMgr.mainGrid.ConvertFileGrid.SetDefSelProfile();
 
-        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = 1;
+        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = (int)Task_Type.Task_ConvertAVCHD;
 
         ExchangeButtonInfo();
         m_pTaskTurntablePointList->SetPointToTop(Task_Type.Task_ConvertAVCHD);
@@ -235,7 +235,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
             StopPlay();
         }
 
-        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = 4;
+        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = (int)Task_Type.Task_CopyToGo;
 
         ExchangeButtonInfo();
         m_pTaskTurntablePointList->SetPointToTop(Task_Type.Task_CopyToGo);
@@ -268,7 +268,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
             StopPlay();
         }
 
-        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = 3;
+        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = (int)Task_Type.Task_DiscUtility;
 
         ExchangeButtonInfo();
         m_pTaskTurntablePointList->SetPointToTop(Task_Type.Task_DiscUtility);
@@ -302,7 +302,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
         if (pPoint->m_TaskType == Task_Type.Task_ConvertAVCHD)
             CGridMgr.mainGrid._ConvertAVCHDGrid.SetDefSelProfile();
 
-        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = 2;
+        *( int* )( ( byte* )CGlobalService.GetInstance().AfxGetApp() + 172 ) = (int)Task_Type.Task_ConvertFile;
 
         ExchangeButtonInfo();
         m_pTaskTurntablePointList->SetPointToTop(Task_Type.Task_ConvertFile);
@@ -521,12 +521,12 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
                 
                 break;
             case 1:
-                pBtn.Width = m_copyToGobtnInfo.m_width;
-                pBtn.Height = m_copyToGobtnInfo.m_height;
-                pBtn.Opacity = m_copyToGobtnInfo.m_opacity;
-                pBtn.Margin = m_copyToGobtnInfo.m_margin;
-                pBtn.HorizontalAlignment = m_copyToGobtnInfo.m_ha;
-                pBtn.VerticalAlignment = m_copyToGobtnInfo.m_va;
+                pBtn.Width = m_copyToGoBtnInfo.m_width;
+                pBtn.Height = m_copyToGoBtnInfo.m_height;
+                pBtn.Opacity = m_copyToGoBtnInfo.m_opacity;
+                pBtn.Margin = m_copyToGoBtnInfo.m_margin;
+                pBtn.HorizontalAlignment = m_copyToGoBtnInfo.m_ha;
+                pBtn.VerticalAlignment = m_copyToGoBtnInfo.m_va;
                 break;
             case 2:
                 pBtn.Width = m_discUtilityBtnInfo.m_width;
@@ -574,10 +574,10 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
 
         // The same wrap as in the button animation. The font size, colour and weight below are
         // taken from the slot the label ends in.
-        int nTtextBlockIndexEx = nTextBlockIndex + nHeadTaskToTail;
-        if (nTtextBlockIndexEx >= m_pTaskTurntablePointList->Count())
+        int nTextBlockIndexEx = nTextBlockIndex + nHeadTaskToTail;
+        if (nTextBlockIndexEx >= m_pTaskTurntablePointList->Count())
         {
-            nTtextBlockIndexEx -= m_pTaskTurntablePointList->Count();
+            nTextBlockIndexEx -= m_pTaskTurntablePointList->Count();
         }
 
         // The duration is read from the field that DoBtnAnimation sets, so the button animation
@@ -593,7 +593,7 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
         SplineColorKeyFrame pFinal = new SplineColorKeyFrame();
 
         // Only slot 0, the top of the wheel, gets bold text; all other slots are normal weight.
-        switch (nTtextBlockIndexEx)
+        switch (nTextBlockIndexEx)
         {
             case 0:
                 pDoubleAnimation.To = m_convertDVDTextBlockInfo.m_dFondSize;
@@ -824,59 +824,59 @@ internal unsafe partial class CTaskTurntableGrid : CGridWrapper
                 {
                     try
                     {
-                        ((IDisposable)m_convertAVCHDTextBlockInfo).Dispose();
+                        m_convertAVCHDTextBlockInfo.Dispose();
                     }
                     finally
                     {
                         try
                         {
-                            ((IDisposable)m_convertFileTextBlockInfo).Dispose();
+                            m_convertFileTextBlockInfo.Dispose();
                         }
                         finally
                         {
                             try
                             {
-                                ((IDisposable)m_discUtilityTextBlockInfo).Dispose();
+                                m_discUtilityTextBlockInfo.Dispose();
                             }
                             finally
                             {
                                 try
                                 {
-                                    ((IDisposable)m_copyToGoTextBlockInfo).Dispose();
+                                    m_copyToGoTextBlockInfo.Dispose();
                                 }
                                 finally
                                 {
                                     try
                                     {
-                                        ((IDisposable)m_convertDVDTextBlockInfo).Dispose();
+                                        m_convertDVDTextBlockInfo.Dispose();
                                     }
                                     finally
                                     {
                                         try
                                         {
-                                            ((IDisposable)m_convertAVCHDBtnInfo).Dispose();
+                                            m_convertAVCHDBtnInfo.Dispose();
                                         }
                                         finally
                                         {
                                             try
                                             {
-                                                ((IDisposable)m_convertFileBtnInfo).Dispose();
+                                                m_convertFileBtnInfo.Dispose();
                                             }
                                             finally
                                             {
                                                 try
                                                 {
-                                                    ((IDisposable)m_discUtilityBtnInfo).Dispose();
+                                                    m_discUtilityBtnInfo.Dispose();
                                                 }
                                                 finally
                                                 {
                                                     try
                                                     {
-                                                        ((IDisposable)m_copyToGobtnInfo).Dispose();
+                                                        m_copyToGoBtnInfo.Dispose();
                                                     }
                                                     finally
                                                     {
-                                                        ((IDisposable)m_convertDVDBtnInfo).Dispose();
+                                                        m_convertDVDBtnInfo.Dispose();
                                                     }
                                                 }
                                             }

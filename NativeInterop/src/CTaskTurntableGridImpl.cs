@@ -21,7 +21,7 @@ internal unsafe partial class CTaskTurntableGrid
     public CTaskTurntableGrid(string pStrName) : base(pStrName, Module1.AfxGetResourceHandle())
     {
         m_convertDVDBtnInfo = NewBtnInfo(100, 0, 100);
-        m_copyToGobtnInfo = NewBtnInfo(212, 70, 64);
+        m_copyToGoBtnInfo = NewBtnInfo(212, 70, 64);
         m_discUtilityBtnInfo = NewBtnInfo(168, 150, 48);
         m_convertFileBtnInfo = NewBtnInfo(84, 150, 48);
         m_convertAVCHDBtnInfo = NewBtnInfo(24, 70, 64);
@@ -57,7 +57,7 @@ internal unsafe partial class CTaskTurntableGrid
 
     CButtonInfo GetSlotBtnInfo(int nSlot)
     {
-        CButtonInfo[] pInfos = { m_convertDVDBtnInfo, m_copyToGobtnInfo, m_discUtilityBtnInfo, m_convertFileBtnInfo, m_convertAVCHDBtnInfo };
+        CButtonInfo[] pInfos = { m_convertDVDBtnInfo, m_copyToGoBtnInfo, m_discUtilityBtnInfo, m_convertFileBtnInfo, m_convertAVCHDBtnInfo };
         return pInfos[nSlot];
     }
 

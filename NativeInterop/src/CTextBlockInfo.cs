@@ -25,11 +25,11 @@ internal class CTextBlockInfo : IDisposable
 
     //------------------------------------------------------------------ 
     // Function:     Dispose
-    // Parameter:    bool b
+    // Parameter:    bool bDisposing
     // Return:       void
     // Description:  释放相关的内存
     //------------------------------------------------------------------ 
-    protected virtual void Dispose(bool b)
+    protected virtual void Dispose(bool bDisposing)
     {
     }
 

@@ -115,7 +115,7 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
     {
         // Runs after the fade-out, so the frame holds exactly one sub-task grid chosen by the
         // current type.
-        if (m_pDeviceListGrid.SubTaskType == 0)
+        if (m_pDeviceListGrid.SubTaskType == SubTask_Type.OneClickCopy)
         {
             m_pSubTaskFrame.Children.Clear();
             m_pSubTaskFrame.Children.Add(m_pOneClickCopyGrid);
@@ -138,14 +138,14 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
     public void SwitchToOneClickCopy()
     {
         Grid grid = null;
-        bool flag = false;
+        bool bEraseShown = false;
         int count = m_pSubTaskFrame.Children.Count;
         if (count > 0)
         {
             grid = (Grid)m_pSubTaskFrame.Children[0];
             if (grid == m_pEraseDiscGrid)
             {
-                flag = true;
+                bEraseShown = true;
             }
             if (grid == m_pOneClickCopyGrid)
             {
@@ -157,7 +157,7 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
         {
             m_pOneClickCopyGrid = new OneClickCopyGrid("OneClickCopyTaskGrid");
         }
-        if (flag)
+        if (bEraseShown)
         {
             Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
             m_pEraseDiscGrid.OpacityShow(false, duration, 1.0, 0.0, OnHideComplete);
@@ -178,14 +178,14 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
     public void SwitchToEraseDisc()
     {
         Grid grid = null;
-        bool flag = false;
+        bool bCopyShown = false;
         int count = m_pSubTaskFrame.Children.Count;
         if (count > 0)
         {
             grid = (Grid)m_pSubTaskFrame.Children[0];
             if (grid == m_pOneClickCopyGrid)
             {
-                flag = true;
+                bCopyShown = true;
             }
             if (grid == m_pEraseDiscGrid)
             {
@@ -197,7 +197,7 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
         {
             m_pEraseDiscGrid = new EraseDiscGrid("EraseTaskGrid");
         }
-        if (flag)
+        if (bCopyShown)
         {
             Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
             m_pOneClickCopyGrid.OpacityShow(false, duration, 1.0, 0.0, OnHideComplete);

@@ -36,12 +36,12 @@ internal partial class EraseDiscGrid : CGridWrapper
     /// </summary>
     public unsafe EraseDiscGrid(string pStrName) : base(pStrName, Module1.AfxGetResourceHandle())
     {
-        RadioButton radioButton = null;
-        RadioButton radioButton2 = null;
-        TextBlock textBlock = null;
-        TextBlock textBlock2 = null;
-        TextBlock textBlock3 = null;
-        bool flag = false;
+        RadioButton pradFullErase = null;
+        RadioButton pradQuickErase = null;
+        TextBlock pEraseWarning = null;
+        TextBlock pEraseSource = null;
+        TextBlock pEraseMethod = null;
+        bool bConstructed = false;
         try
         {
             m_bWork = 0;
@@ -57,25 +57,25 @@ internal partial class EraseDiscGrid : CGridWrapper
             // Named elements must exist in the grid markup; a missing name makes the cast or the
             // Text assignment throw.
             m_pcmbTarget = (ComboBox)m_pGrid.FindName("ResourceComboBox");
-            textBlock = (TextBlock)m_pGrid.FindName("EraseWarning");
-            textBlock.Text = LoadResString(1081);
-            textBlock2 = (TextBlock)m_pGrid.FindName("EraseSource");
-            textBlock2.Text = LoadResString(1082);
-            textBlock3 = (TextBlock)m_pGrid.FindName("EraseMethod");
-            textBlock3.Text = LoadResString(1083);
-            radioButton2 = (RadioButton)m_pGrid.FindName("ID_RAD_QUICKERASE");
-            radioButton2.Content = LoadResString(1084);
-            radioButton2.ToolTip = LoadResString(1084);
-            radioButton = (RadioButton)m_pGrid.FindName("ID_RAD_FULLERASE");
-            radioButton.Content = LoadResString(1085);
-            radioButton.ToolTip = LoadResString(1085);
+            pEraseWarning = (TextBlock)m_pGrid.FindName("EraseWarning");
+            pEraseWarning.Text = LoadResString(1081);
+            pEraseSource = (TextBlock)m_pGrid.FindName("EraseSource");
+            pEraseSource.Text = LoadResString(1082);
+            pEraseMethod = (TextBlock)m_pGrid.FindName("EraseMethod");
+            pEraseMethod.Text = LoadResString(1083);
+            pradQuickErase = (RadioButton)m_pGrid.FindName("ID_RAD_QUICKERASE");
+            pradQuickErase.Content = LoadResString(1084);
+            pradQuickErase.ToolTip = LoadResString(1084);
+            pradFullErase = (RadioButton)m_pGrid.FindName("ID_RAD_FULLERASE");
+            pradFullErase.Content = LoadResString(1085);
+            pradFullErase.ToolTip = LoadResString(1085);
             // Init fills the drive list, so it runs after the combo box has been looked up.
             Init();
-            flag = true;
+            bConstructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!bConstructed)
             {
                 base.Dispose(true);
             }

@@ -156,16 +156,16 @@ class InformationGrid : CGridWrapper
         m_pCurrentProject.Text = LoadResString(1751);
         m_pCurrentProjectInfo.Text = bVideo ? System.IO.Path.GetDirectoryName(strVideo) : "-";
         // The TV system follows the frame height the shell reads: 576 lines PAL, 480 NTSC.
-        object nHeight = bVideo ? Module1.GetShellProperty(strVideo, "System.Video.FrameHeight") : null;
+        object objHeight = bVideo ? Module1.GetShellProperty(strVideo, "System.Video.FrameHeight") : null;
         m_pTVSystem.Text = LoadResString(1753);
-        m_pTVSystemInfo.Text = (nHeight == null) ? "-" : (System.Convert.ToInt32(nHeight) == 576) ? "PAL" : (System.Convert.ToInt32(nHeight) == 480) ? "NTSC" : "-";
+        m_pTVSystemInfo.Text = (objHeight == null) ? "-" : (System.Convert.ToInt32(objHeight) == 576) ? "PAL" : (System.Convert.ToInt32(objHeight) == 480) ? "NTSC" : "-";
         m_pDuration.Text = LoadResString(1754);
         m_pDurationInfo.Text = bVideo ? Module1.GetVideoDuration(strVideo) : "-";
     }
 
-    private void CreateInfoTextBlock(int strID, bool title)
+    private void CreateInfoTextBlock(int nID, bool title)
     {
-        CreateInfoTextBlock(LoadResString(strID), title);
+        CreateInfoTextBlock(LoadResString(nID), title);
     }
 
     private TextBlock m_pInformation;

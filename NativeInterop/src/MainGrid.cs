@@ -163,7 +163,7 @@ internal partial class CMainGrid : CGridWrapper
 	        ON_LBUTTONDOWN(OnMouseLeftButtonDown);
 	        ON_BTN_CLICK("HelpBtn", OnHelp);
 	        ON_BTN_CLICK("MinimizeBtn", OnMin);
-	        ON_BTN_CLICK("ExitBtn", OnCLose);
+	        ON_BTN_CLICK("ExitBtn", OnClose);
             // Bind events to events handler for the Frame control.
             ON_FRAME_CONTENTRENDER("PreviewAndInfoFrame", OnPreviewAndInfoFrameContentRender);
             // Bind the 'MenuItem' to the event handler.
@@ -178,7 +178,7 @@ internal partial class CMainGrid : CGridWrapper
             ON_MENU_ITEM_CLICK("Sub2Menu_Activate", OnMenuActivate);
 			ON_MENU_ITEM_CLICK("Sub2Menu_Register", OnMenuRegister);
             ON_MENU_ITEM_CLICK("Sub2Menu_About", OnAboutDlg);
-            ON_MENU_ITEM_CLICK("SubMenu_Exit", OnCLose);
+            ON_MENU_ITEM_CLICK("SubMenu_Exit", OnClose);
 
             // Create the tip.
             sTip = LoadResString((int)IDS_OF_TT.IDS_STRING1716);
@@ -280,7 +280,7 @@ internal partial class CMainGrid : CGridWrapper
             }
         }
 
-        protected unsafe void OnCLose(object sender, RoutedEventArgs args)
+        protected unsafe void OnClose(object sender, RoutedEventArgs args)
         {
             CMainWnd* pMainWnd;
             pMainWnd = (CMainWnd*)Module1.AfxGetMainWnd();
@@ -361,7 +361,7 @@ internal partial class CMainGrid : CGridWrapper
             // can run. Presumably DelaySwitchToXXX later swaps the frame's content to the new
             // current grid.
             m_pPreviousTaskGrid = m_pCurrentTaskGrid;
-            m_pCurrentTaskGrid = (CTaskBaseGrid)m_pConvertDVDGrid;
+            m_pCurrentTaskGrid = m_pConvertDVDGrid;
 
             // On the very first switch there is no previous grid to animate out, so the new grid
             // goes into the frame and fades in straight away.
@@ -371,7 +371,7 @@ internal partial class CMainGrid : CGridWrapper
                 // The frame must be emptied first, because a UIElement can have only one visual
                 // parent and the frame should hold one task grid at a time.
                 m_pTaskFrame.Children.Clear();
-                m_pTaskFrame.Children.Add((UIElement)m_pCurrentTaskGrid);
+                m_pTaskFrame.Children.Add(m_pCurrentTaskGrid);
                 // Just show it. This was invisible.
                 m_pCurrentTaskGrid.Visibility = System.Windows.Visibility.Visible;
                 // Set 'DoubleAnimation.To'
@@ -403,7 +403,7 @@ internal partial class CMainGrid : CGridWrapper
             }
 
             m_pPreviousTaskGrid = m_pCurrentTaskGrid;
-            m_pCurrentTaskGrid = (CTaskBaseGrid)m_pDiscUtilityGrid;
+            m_pCurrentTaskGrid = m_pDiscUtilityGrid;
 
             if (m_pPreviousTaskGrid != null)
             {
@@ -412,7 +412,7 @@ internal partial class CMainGrid : CGridWrapper
             else
             {
                 m_pTaskFrame.Children.Clear();
-                m_pTaskFrame.Children.Add((UIElement)m_pCurrentTaskGrid);
+                m_pTaskFrame.Children.Add(m_pCurrentTaskGrid);
                 // Just show it. This was invisible.
                 m_pCurrentTaskGrid.Visibility = System.Windows.Visibility.Visible;
                 // Set 'DoubleAnimation.To'
@@ -483,7 +483,7 @@ internal partial class CMainGrid : CGridWrapper
             } else {
                 // Must clear first before add children, otherwise will cause multiple children problem.
                 m_pTaskFrame.Children.Clear();
-                m_pTaskFrame.Children.Add((UIElement)m_pCurrentTaskGrid);
+                m_pTaskFrame.Children.Add(m_pCurrentTaskGrid);
                 // Just show it. This was invisible.
                 m_pCurrentTaskGrid.Visibility = System.Windows.Visibility.Visible;
                 // Set 'DoubleAnimation.To'
@@ -588,9 +588,7 @@ internal partial class CMainGrid : CGridWrapper
 
         public int IsInformationGridShow()
         {
-            int             nRet;
-            nRet = m_bShowInformation ? 1 : 0;
-            return nRet;
+            return m_bShowInformation ? 1 : 0;
         }
 
         /// <summary>
@@ -707,9 +705,9 @@ internal partial class CMainGrid : CGridWrapper
     }
 
     public unsafe static void Destroy(
-        _ThumbInfo* pArg0)
+        _ThumbInfo* pThumbInfo)
     {
-        Module1._ThumbInfo_dtor_defaultargs_2(pArg0);
+        Module1._ThumbInfo_dtor_defaultargs_2(pThumbInfo);
     }
  }
 
@@ -803,9 +801,9 @@ internal class ConvertDVDTreeListViewItemData
     }
 
     public unsafe static void Destroy(
-        CTask* pArg0)
+        CTask* pTask)
     {
-        Module1.CTask_dtor_defaultargs_2(pArg0);
+        Module1.CTask_dtor_defaultargs_2(pTask);
     }
  }
 
@@ -820,9 +818,9 @@ internal class ConvertDVDTreeListViewItemData
     }
 
     public unsafe static void Destroy(
-        CUrl* pArg0)
+        CUrl* pUrl)
     {
-        Module1.CUrl_dtor_defaultargs_2(pArg0);
+        Module1.CUrl_dtor_defaultargs_2(pUrl);
     }
  }
 internal class CListThumbNailItemData
@@ -958,8 +956,8 @@ internal class CTG_ListViewItem
     }
 
     public unsafe static void Destroy(
-        StdStringVector* pArg0)
+        StdStringVector* pVector)
     {
-        Module1.vector_std_basic_string_char_std_char_traits_char_std_allocator_char___dtor_defaultargs_2(pArg0);
+        Module1.vector_std_basic_string_char_std_char_traits_char_std_allocator_char___dtor_defaultargs_2(pVector);
     }
  }

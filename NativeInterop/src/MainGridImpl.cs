@@ -48,7 +48,7 @@ internal partial class CMainGrid
     protected unsafe void OnLoaded(object sender, RoutedEventArgs args)
     {
         *(int*)((byte*)CGlobalService.GetInstance().GetMainDataMgr() + 408) = 1;
-        *(int*)((byte*)CGlobalService.GetInstance().AfxGetApp() + 172) = 0;
+        *(int*)((byte*)CGlobalService.GetInstance().AfxGetApp() + 172) = (int)Task_Type.Task_ConvertDVD;
         SwitchToConvertDVD();
         Window.GetWindow(this).Closing += OnWindowClosing;
     }

@@ -150,12 +150,12 @@ internal partial class OneClickCopyGrid : CGridWrapper
     /// </summary>
     protected void OnRBtnUp(object sender, RoutedEventArgs args)
     {
-        int num = Convert.ToInt32(m_ptbCopyNumber.Text);
-        if (num > 98)
+        int nCopies = Convert.ToInt32(m_ptbCopyNumber.Text);
+        if (nCopies > 98)
         {
-            num = 98;
+            nCopies = 98;
         }
-        m_ptbCopyNumber.Text = Convert.ToString(num + 1);
+        m_ptbCopyNumber.Text = Convert.ToString(nCopies + 1);
     }
 
     /// <summary>
@@ -163,12 +163,12 @@ internal partial class OneClickCopyGrid : CGridWrapper
     /// </summary>
     protected void OnRBtnDown(object sender, RoutedEventArgs args)
     {
-        int num = Convert.ToInt32(m_ptbCopyNumber.Text);
-        if (num < 2)
+        int nCopies = Convert.ToInt32(m_ptbCopyNumber.Text);
+        if (nCopies < 2)
         {
-            num = 2;
+            nCopies = 2;
         }
-        m_ptbCopyNumber.Text = Convert.ToString(num - 1);
+        m_ptbCopyNumber.Text = Convert.ToString(nCopies - 1);
     }
 
     protected void OnRadRecordToDeviceChecked(object sender, RoutedEventArgs args)
@@ -256,8 +256,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
 
     protected unsafe int CheckSourceImage()
     {
-        int result = Module1.PathFileExistsA(Module1.CSimpleStringA_GetString((CSimpleStringA*)m_pstrImagePath));
-        return result;
+        return Module1.PathFileExistsA(Module1.CSimpleStringA_GetString((CSimpleStringA*)m_pstrImagePath));
     }
 
     /// <summary>
@@ -267,8 +266,8 @@ internal partial class OneClickCopyGrid : CGridWrapper
     protected unsafe int EraseTarget(int bFullErase)
     {
         int result;
-        int num = Module1.EraseDisc(Module1.GetDrvManager(m_pBurnMgr), bFullErase);
-        if (num < 0)
+        int nStatus = Module1.EraseDisc(Module1.GetDrvManager(m_pBurnMgr), bFullErase);
+        if (nStatus < 0)
         {
             MB_ERR(1048u, 1027u);
             result = 0;
@@ -362,17 +361,17 @@ internal partial class OneClickCopyGrid : CGridWrapper
         {
         case 32768u:
         {
-            _DEV_BROADCAST_HDR* ptr = (_DEV_BROADCAST_HDR*)dwData;
+            _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
             // Ignores broadcasts whose device type field is not 2.
-            if (*(int*)((byte*)ptr + 4) != 2)
+            if (*(int*)((byte*)pHdr + 4) != 2)
             {
                 return 1;
             }
-            _DEV_BROADCAST_VOLUME* ptr2 = (_DEV_BROADCAST_VOLUME*)ptr;
-            int num = (int)(*(ushort*)((byte*)ptr2 + 16));
+            _DEV_BROADCAST_VOLUME* pVolume = (_DEV_BROADCAST_VOLUME*)pHdr;
+            int nFlags = *(ushort*)((byte*)pVolume + 16);
             // On arrival, only a flags value of exactly 1 triggers a refresh; any other value is
             // ignored.
-            if (num != 1)
+            if (nFlags != 1)
             {
                 return 1;
             }
@@ -381,8 +380,8 @@ internal partial class OneClickCopyGrid : CGridWrapper
         }
         case 32772u:
         {
-            _DEV_BROADCAST_HDR* ptr3 = (_DEV_BROADCAST_HDR*)dwData;
-            if (*(int*)((byte*)ptr3 + 4) != 2)
+            _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
+            if (*(int*)((byte*)pHdr + 4) != 2)
             {
                 return 1;
             }

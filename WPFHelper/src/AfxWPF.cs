@@ -772,7 +772,7 @@ namespace WPFHelper
         /// <summary>
         /// Override in subclasses to release resources. The base has nothing to release.
         /// </summary>
-        protected virtual void Dispose(bool t)
+        protected virtual void Dispose(bool bDisposing)
         {
         }
         public void Dispose()
@@ -788,7 +788,7 @@ namespace WPFHelper
         /// Parses the whole file into an object tree. The ParserContext supplies the base URI that
         /// relative references resolve against.
         /// </summary>
-        static public object CreateFromFile(string file, ParserContext content)
+        static public object CreateFromFile(string file, ParserContext context)
         {
             FileStream stream = File.OpenRead(file);
             if (stream == null)
@@ -797,7 +797,7 @@ namespace WPFHelper
             object objRoot;
             try
             {
-                objRoot = System.Windows.Markup.XamlReader.Load(stream, content);
+                objRoot = System.Windows.Markup.XamlReader.Load(stream, context);
             }
             finally
             {

@@ -13,16 +13,15 @@ namespace WPFHelper
 
         private ResourceDictionary Get(int nIndex, [MarshalAs(UnmanagedType.U1)] bool bByIndex)
         {
-            var resourcedictionaries = m_pResDicCollections;
             // A null collection is treated like an empty one, so every index yields null rather
             // than throwing.
-            if (resourcedictionaries == null)
+            if (m_pResDicCollections == null)
             {
                 return null;
             }
             // Negative or past-the-end positions return null instead of letting the collection
             // throw.
-            if (nIndex < 0 || nIndex >= resourcedictionaries.Count)
+            if (nIndex < 0 || nIndex >= m_pResDicCollections.Count)
             {
                 return null;
             }
@@ -66,7 +65,7 @@ namespace WPFHelper
         {
             Dispose(true);
             // Skips finalization, since disposal has already run.
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }
