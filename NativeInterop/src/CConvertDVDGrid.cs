@@ -616,9 +616,9 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   /// The native message is released even if something fails before base disposal, because
   /// base.Dispose runs in finally.
   /// </summary>
-  protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
+  protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
   {
-    if (b)
+    if (bDisposing)
     {
       try
       {

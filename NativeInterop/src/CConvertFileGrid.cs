@@ -546,9 +546,9 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         }
     }
 
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             // Native data is released inside try so base.Dispose still runs if releasing throws.
             try

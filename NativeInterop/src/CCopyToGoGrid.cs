@@ -185,9 +185,9 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
         return result;
     }
 
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

@@ -610,9 +610,9 @@ internal partial class CDeviceListGrid : CGridWrapper
         }
     }
 
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

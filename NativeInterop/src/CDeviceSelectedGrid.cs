@@ -58,9 +58,9 @@ internal class CDeviceSelectedGrid : CGridWrapper
 
     }
 
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

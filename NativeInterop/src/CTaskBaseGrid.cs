@@ -139,9 +139,9 @@ internal class CTaskBaseGrid : CGridWrapper
     {
     }
 
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

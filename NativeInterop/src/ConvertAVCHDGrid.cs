@@ -12,9 +12,9 @@ internal class ConvertAVCHDGrid : CConvertDVDGrid
     {
     }
 
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             // ReleaseResources is empty, so disposal reduces to the base class.
             try

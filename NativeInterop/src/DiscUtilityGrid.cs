@@ -217,13 +217,13 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
 
     //------------------------------------------------------------------ 
     // Function:     Dispose
-    // Parameter:    bool b
+    // Parameter:    bool bDisposing
     // Return:       void
     // Description:  析构函数,释放相关的内存
     //------------------------------------------------------------------ 
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

@@ -22,7 +22,7 @@ internal partial class EraseDiscGrid : CGridWrapper
 
     private unsafe COleDateTimeSpan* m_pElapsedTime;
 
-    private bool m_bCanExist;
+    private bool m_bCanExit;
 
     private DispatcherTimer m_pDispatcherTimer;
 
@@ -45,7 +45,7 @@ internal partial class EraseDiscGrid : CGridWrapper
         try
         {
             m_bWork = 0;
-            m_bCanExist = true;
+            m_bCanExit = true;
             // Each 12-byte native block is constructed in place only if allocation succeeded; a
             // null stays null and ReleaseMembers skips it.
             COleDateTime* pStartTime = (COleDateTime*)Module1.@new(12u);
@@ -153,9 +153,9 @@ internal partial class EraseDiscGrid : CGridWrapper
         InitTargetDriver();
     }
 
-    public bool IsCanExist()
+    public bool IsCanExit()
     {
-        bool result = m_bCanExist;
+        bool result = m_bCanExit;
         return result;
     }
 
@@ -168,7 +168,7 @@ internal partial class EraseDiscGrid : CGridWrapper
         CGridMgr.mainGrid.TaskTurntableGrid.IsEnabled = bEnable;
         CGridMgr.mainGrid._DiscUtilityGrid.IsEnabled = bEnable;
         CGridMgr.mainGrid.StatusBarGrid.IsEnabled = bEnable;
-        m_bCanExist = bEnable;
+        m_bCanExit = bEnable;
     }
     #endregion
 
@@ -177,9 +177,9 @@ internal partial class EraseDiscGrid : CGridWrapper
     /// <summary>
     /// Native time objects are freed only on explicit disposal; base disposal always runs.
     /// </summary>
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

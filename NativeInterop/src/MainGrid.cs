@@ -247,12 +247,12 @@ internal partial class CMainGrid : CGridWrapper
         	    switch( CGridMgr.mainGrid._DiscUtilityGrid.DeviceListGrid?.SubTaskType )
         	    {
     	        case SubTask_Type.OneClickCopy:  
-    		        // IsCanExist() true maps to 1, meaning this subtask may be cancelled.
+    		        // IsCanExit() true maps to 1, meaning this subtask may be cancelled.
     		        // IsWorkingOrNot uses the same call with the opposite mapping.
-    		        nRet = CGridMgr.mainGrid._DiscUtilityGrid._OneClickCopyGrid.IsCanExist() ? 1 : 0;
+    		        nRet = CGridMgr.mainGrid._DiscUtilityGrid._OneClickCopyGrid.IsCanExit() ? 1 : 0;
     	            break;
     	        case SubTask_Type.Erase:
-    		        nRet = CGridMgr.mainGrid._DiscUtilityGrid._EraseDiscGrid.IsCanExist() ? 1 : 0;
+    		        nRet = CGridMgr.mainGrid._DiscUtilityGrid._EraseDiscGrid.IsCanExit() ? 1 : 0;
     	            break;
         	    } 
         	    break;
@@ -458,10 +458,10 @@ internal partial class CMainGrid : CGridWrapper
                 switch (CGridMgr.mainGrid._DiscUtilityGrid.DeviceListGrid.SubTaskType)
                 {
                 case SubTask_Type.OneClickCopy:
-                    nRet = CGridMgr.mainGrid._DiscUtilityGrid._OneClickCopyGrid.IsCanExist() ? 0 : 1;
+                    nRet = CGridMgr.mainGrid._DiscUtilityGrid._OneClickCopyGrid.IsCanExit() ? 0 : 1;
                     break;
                 case SubTask_Type.Erase:
-                    nRet = CGridMgr.mainGrid._DiscUtilityGrid._EraseDiscGrid.IsCanExist() ? 0 : 1;
+                    nRet = CGridMgr.mainGrid._DiscUtilityGrid._EraseDiscGrid.IsCanExit() ? 0 : 1;
                     break;
                 }
                 break;
@@ -595,9 +595,9 @@ internal partial class CMainGrid : CGridWrapper
         /// Passing true releases managed and native resources through the base class. The finally
         /// block makes sure base disposal runs in either case.
         /// </summary>
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool b)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool bDisposing)
         {
-   	        if (b) {
+   	        if (bDisposing) {
 		        try {
 		        } finally {
 			        base.Dispose(true);

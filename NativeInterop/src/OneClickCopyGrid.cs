@@ -56,7 +56,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
 
     private int m_bIsSrcDVD;
 
-    private bool m_bCanExist;
+    private bool m_bCanExit;
 
     private bool m_bRuning;
 
@@ -333,7 +333,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
         {
             CGridMgr.mainGrid.StatusBarGrid.IsEnabled = bEnable;
         }
-        m_bCanExist = bEnable;
+        m_bCanExit = bEnable;
     }
 
     /// <summary>
@@ -395,9 +395,9 @@ internal partial class OneClickCopyGrid : CGridWrapper
 
     #region Prop
 
-    public bool IsCanExist()
+    public bool IsCanExit()
     {
-        bool result = m_bCanExist;
+        bool result = m_bCanExit;
         return result;
     }
 
@@ -427,9 +427,9 @@ internal partial class OneClickCopyGrid : CGridWrapper
     /// Native members are freed only on explicit disposal; base disposal runs even if freeing
     /// throws.
     /// </summary>
-    protected override void Dispose(bool b)
+    protected override void Dispose(bool bDisposing)
     {
-        if (b)
+        if (bDisposing)
         {
             try
             {

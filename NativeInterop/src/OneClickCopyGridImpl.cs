@@ -13,7 +13,7 @@ internal partial class OneClickCopyGrid
     /// </summary>
     public unsafe OneClickCopyGrid(string pStrName) : base(pStrName, Module1.AfxGetResourceHandle())
     {
-        m_bCanExist = true;
+        m_bCanExit = true;
         m_pBurnMgr = CGridMgr.mainGrid._DiscUtilityGrid.GetBurnMgr();
         m_pstrImagePath = Module1.NewString();
         m_pStartTime = Module1.COleDateTime_ctor((COleDateTime*)Module1.@new(12u));
