@@ -142,9 +142,9 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public override void ShowDeviceSelectedGrid()
   {
-    IDisposable index = (IDisposable) this.m_pDeviceSelectedGrid;
-    if (index != null)
-      index.Dispose();
+    IDisposable pOldGrid = (IDisposable) this.m_pDeviceSelectedGrid;
+    if (pOldGrid != null)
+      pOldGrid.Dispose();
     this.m_pDeviceSelectedGrid = (CDeviceSelectedGrid) null;
     if (this.m_pDeviceSelectedGrid == null)
       this.m_pDeviceSelectedGrid = new CDeviceSelectedGrid("DeviceSelectedGrid");
@@ -153,9 +153,9 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
 
   public override void ShowDeviceListGrid()
   {
-    IDisposable index = (IDisposable) this.m_pDeviceListGrid;
-    if (index != null)
-      index.Dispose();
+    IDisposable pOldGrid = (IDisposable) this.m_pDeviceListGrid;
+    if (pOldGrid != null)
+      pOldGrid.Dispose();
     this.m_pDeviceListGrid = (CDeviceListGrid) null;
     if (this.m_pDeviceListGrid == null)
       this.m_pDeviceListGrid = new CDeviceListGrid("DeviceListGrid");
@@ -272,16 +272,16 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
     ComboBoxItem comboBoxItem = (ComboBoxItem) this.m_pProfileComb.SelectedItem;
     int hashCode = comboBoxItem.DataContext.GetHashCode();
     int nCount = (int) Module1.GetProfileCount(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 28);
-    CIMCProfile* cimcProfile = (CIMCProfile*) null;
+    CIMCProfile* pProfile = (CIMCProfile*) null;
     for (int index = 0; index < nCount; ++index)
     {
-      cimcProfile = Module1.GetProfile(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index);
-      if (cimcProfile != null)
+      pProfile = Module1.GetProfile(*(int*) ((IntPtr) Module1.GetMainDataMgr() + 8) + 24, index);
+      if (pProfile != null)
       {
         if (hashCode == index)
-          Module1.SelectProfile(cimcProfile, true);
+          Module1.SelectProfile(pProfile, true);
         else
-          Module1.SelectProfile(cimcProfile, false);
+          Module1.SelectProfile(pProfile, false);
       }
     }
   }
@@ -319,35 +319,35 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   /// <summary>
   /// Keeps each title's check box in step with the scope: 1150 is entire disc, 1151 main movie,
   /// 1152 customize. When the disc has a menu, tree row 0 is the menu and title rows start at 1
-  /// (index1).
+  /// (nFirstTitleRow).
   /// </summary>
   public unsafe void UpdateTreeListTitle()
   {
     CheckState checkState = new CheckState();
-    bool flag1 = false;
+    bool bKeepMenu = false;
     TreeListViewItem parent = (TreeListViewItem) null;
     if (this.m_pTreeListView.Items.Count <= 0)
       return;
     int nTitleCount = Module1.GetDVDTitleCount(Module1.GetMainDataMgr());
-    int index1 = 0;
-    bool flag2 = false;
-    bool flag3 = false;
+    int nFirstTitleRow = 0;
+    bool bMenuChecked = false;
+    bool bMenuEnabled = false;
     if (this.m_bHasMenu)
     {
-      index1 = 1;
+      nFirstTitleRow = 1;
       switch (Module1.GetDVDScope(Module1.GetMainDataMgr()))
       {
         case 1150U:
           checkState = CheckState.Checked;
-          flag1 = true;
+          bKeepMenu = true;
           break;
         case 1151U:
           checkState = CheckState.Indeterminate;
-          flag1 = false;
+          bKeepMenu = false;
           break;
         case 1152U:
           checkState = CheckState.Unchecked;
-          flag1 = false;
+          bKeepMenu = false;
           break;
       }
       // Menu row: checked and locked for entire disc, unchecked but editable for customize,
@@ -355,39 +355,38 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
       switch (checkState)
       {
         case CheckState.Unchecked:
-          flag2 = false;
-          flag3 = true;
+          bMenuChecked = false;
+          bMenuEnabled = true;
           break;
         case CheckState.Checked:
-          flag2 = true;
-          flag3 = false;
+          bMenuChecked = true;
+          bMenuEnabled = false;
           break;
         case CheckState.Indeterminate:
-          flag2 = false;
-          flag3 = false;
+          bMenuChecked = false;
+          bMenuEnabled = false;
           break;
       }
       // If CanKeepDVDMenu returns 0, the menu row is forced off and locked in every scope.
       if (Module1.CanKeepDVDMenu(Module1.GetMainDataMgr()) == 0)
       {
-        flag2 = false;
-        flag1 = false;
-        flag3 = false;
+        bMenuChecked = false;
+        bKeepMenu = false;
+        bMenuEnabled = false;
       }
       parent = (TreeListViewItem) this.m_pTreeListView.Items[0];
-      bool? nullable1 = (bool?) flag2;
-      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) parent).Header).CheckedBtn.IsChecked = nullable1;
-      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) parent).Header).CheckedBtn.IsEnabled = flag3;
-      Module1.KeepDVDMenu(Module1.GetMainDataMgr(), flag1);
+      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) parent).Header).CheckedBtn.IsChecked = bMenuChecked;
+      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) parent).Header).CheckedBtn.IsEnabled = bMenuEnabled;
+      Module1.KeepDVDMenu(Module1.GetMainDataMgr(), bKeepMenu);
       Module1.ApplyDVDMenu(Module1.GetMainDataMgr());
     }
-    for (int index2 = 0; index2 < nTitleCount; ++index2)
+    for (int nTitle = 0; nTitle < nTitleCount; ++nTitle)
     {
       // Titles for which IsDVDTitleEmpty returns nonzero keep their current row state. The title
-      // number passed is 1-based (index2 + 1).
-      if (Module1.IsDVDTitleEmpty(Module1.GetMainDataMgr(), (uint) (index2 + 1)) != 0)
+      // number passed is 1-based (nTitle + 1).
+      if (Module1.IsDVDTitleEmpty(Module1.GetMainDataMgr(), (uint) (nTitle + 1)) != 0)
         continue;
-      CheckState nState = Module1.GetDVDTitleState(Module1.GetMainDataMgr(), index2);
+      CheckState nState = Module1.GetDVDTitleState(Module1.GetMainDataMgr(), nTitle);
       bool bTitleChecked;
       bool bTitleEnabled;
       switch (nState)
@@ -410,29 +409,27 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
           bTitleEnabled = true;
           break;
       }
-      TreeListViewItem treeListViewItem2 = (TreeListViewItem) this.m_pTreeListView.Items[index2 + index1];
-      bool? nullable2 = bTitleChecked;
-      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).CheckedBtn.IsChecked = nullable2;
-      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).CheckedBtn.IsEnabled = bTitleEnabled;
+      TreeListViewItem pTitleRow = (TreeListViewItem) this.m_pTreeListView.Items[nTitle + nFirstTitleRow];
+      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pTitleRow).Header).CheckedBtn.IsChecked = bTitleChecked;
+      ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pTitleRow).Header).CheckedBtn.IsEnabled = bTitleEnabled;
       if (1150U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
-        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = true;
+        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pTitleRow).Header).PropertyBtn.IsEnabled = true;
       else if (1151U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
       {
         if (bTitleChecked)
-          ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = true;
+          ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pTitleRow).Header).PropertyBtn.IsEnabled = true;
         else
-          ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = false;
+          ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pTitleRow).Header).PropertyBtn.IsEnabled = false;
       }
       else if (1152U == Module1.GetDVDScope(Module1.GetMainDataMgr()))
-        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem2).Header).PropertyBtn.IsEnabled = false;
+        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pTitleRow).Header).PropertyBtn.IsEnabled = false;
       // Chapter rows under a title take the title's check and enabled state unchanged.
-      int count = ((ItemsControl) treeListViewItem2).Items.Count;
+      int count = ((ItemsControl) pTitleRow).Items.Count;
       for (int index3 = 0; index3 < count; ++index3)
       {
-        TreeListViewItem treeListViewItem3 = (TreeListViewItem) ((ItemsControl) treeListViewItem2).Items[index3];
-        bool? nullable3 = bTitleChecked;
-        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem3).Header).CheckedBtn.IsChecked = nullable3;
-        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) treeListViewItem3).Header).CheckedBtn.IsEnabled = bTitleEnabled;
+        TreeListViewItem pChapterRow = (TreeListViewItem) ((ItemsControl) pTitleRow).Items[index3];
+        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pChapterRow).Header).CheckedBtn.IsChecked = bTitleChecked;
+        ((ConvertDVDTreeListViewItemData) ((HeaderedItemsControl) pChapterRow).Header).CheckedBtn.IsEnabled = bTitleEnabled;
       }
     }
     Module1.ApplyDVDTitleStates(Module1.GetMainDataMgr());
@@ -600,7 +597,7 @@ internal partial class CConvertDVDGrid : CTaskBaseGrid
   protected unsafe void ResetQualityLevel()
   {
     CBackupMgr* backupMgrPtr = *(CBackupMgr**) Module1.GetMainDataMgr();
-    CDVDMgr* ptr = Module1.GetDVDMgr(backupMgrPtr);
+    Module1.GetDVDMgr(backupMgrPtr);
     if (this.m_pTreeListView == null)
       return;
     int count = this.m_pTreeListView.Items.Count;

@@ -335,8 +335,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         System.Uri uriResource = new System.Uri(uriString);
         System.Windows.Media.Imaging.BitmapImage source = new System.Windows.Media.Imaging.BitmapImage(uriResource);
         image.Source = source;
-        System.Windows.Controls.Image result = image;
-        return result;
+        return image;
     }
 
     private System.Windows.Controls.Image GenerateInternetImg()
@@ -347,8 +346,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         System.Uri uriResource = new System.Uri(uriString);
         System.Windows.Media.Imaging.BitmapImage source = new System.Windows.Media.Imaging.BitmapImage(uriResource);
         image.Source = source;
-        System.Windows.Controls.Image result = image;
-        return result;
+        return image;
     }
 
     private void StopPlay()
@@ -371,8 +369,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         AddMergedResource(CGridMgr.resources[10]);
         AddMergedResource(CGridMgr.resources[13]);
         AddMergedResource(CGridMgr.resources[14]);
-        bool result = true;
-        return result;
+        return true;
     }
 
     protected override bool PrepareEventHanlder()
@@ -391,8 +388,7 @@ internal partial class CConvertFileGrid : CTaskBaseGrid
         ON_SELECTION_CHANGED("DestinationComboBox", OnDestionSelectionChanged);
         ON_SELECTION_CHANGED("ProfileComboBox", OnProfileSelectionChanged);
         ON_LOADED(OnLoaded);
-        bool result = true;
-        return result;
+        return true;
     }
 
     protected void OnDeviceListFrameContentRender(object sender, System.EventArgs args)

@@ -32,8 +32,7 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
         AddMergedResource(CGridMgr.resources[14]);
         AddMergedResource(CGridMgr.resources[11]);
         AddMergedResource(CGridMgr.resources[2]);
-        bool result = true;
-        return result;
+        return true;
     }
 
     protected override bool PrepareEventHanlder()
@@ -44,8 +43,7 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
         ON_DISPATCHERTIMER(m_pDispatcherTimer, OnDispatcherTimer);
         ON_SELECTION_CHANGED("CopyToGoListView", OnListViewItemSelectionChanged);
         ON_LBUTTONDBLCLK("CopyToGoListView", OnLbDblClick);
-        bool result = true;
-        return result;
+        return true;
     }
 
     protected void OnDeviceListFrameContentRender(object sender, System.EventArgs args)
@@ -78,8 +76,7 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
 
     protected int UpdateControlsStatus()
     {
-        int result = 0;
-        return result;
+        return 0;
     }
 
     public override void ShowDeviceSelectedGrid()
@@ -181,8 +178,7 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
     public int IsRunning()
     {
         // The bool is exposed as 1 or 0.
-        int result = (m_bRuning ? 1 : 0);
-        return result;
+        return m_bRuning ? 1 : 0;
     }
 
     protected override void Dispose(bool bDisposing)

@@ -29,8 +29,7 @@ internal class StyleID2Name
     {
         get
         {
-            SubTask_Type result = this.id;
-            return result;
+            return this.id;
         }
     }
 
@@ -38,8 +37,7 @@ internal class StyleID2Name
     {
         get
         {
-            string result = this.name;
-            return result;
+            return this.name;
         }
     }
 }
@@ -120,8 +118,7 @@ internal partial class CDeviceListGrid : CGridWrapper
     {
         get
         {
-            SubTask_Type result = this.m_eSubTaskType;
-            return result;
+            return this.m_eSubTaskType;
         }
     }
 
@@ -129,8 +126,7 @@ internal partial class CDeviceListGrid : CGridWrapper
     {
         get
         {
-            SubTask_Type result = this.m_ePreSubTaskType;
-            return result;
+            return this.m_ePreSubTaskType;
         }
     }
 
@@ -138,8 +134,7 @@ internal partial class CDeviceListGrid : CGridWrapper
     {
         get
         {
-            int result = this.m_nDeviceCount;
-            return result;
+            return this.m_nDeviceCount;
         }
     }
 
@@ -147,8 +142,7 @@ internal partial class CDeviceListGrid : CGridWrapper
     {
         get
         {
-            StackPanel result = this.m_devicePanel;
-            return result;
+            return this.m_devicePanel;
         }
     }
 
@@ -159,8 +153,7 @@ internal partial class CDeviceListGrid : CGridWrapper
         base.AddMergedResource(CGridMgr.resources[1]);
         base.AddMergedResource(CGridMgr.resources[4]);
         base.AddMergedResource(CGridMgr.resources[14]);
-        bool result = true;
-        return result;
+        return true;
     }
 
     protected override bool PrepareEventHanlder()
@@ -168,8 +161,7 @@ internal partial class CDeviceListGrid : CGridWrapper
         base.ON_LOADED(new RoutedEventHandler(this.OnLoaded));
         base.ON_BTN_CLICK("BackwardBtn", new RoutedEventHandler(this.OnBack));
         base.ON_BTN_CLICK("FoewardBtn", new RoutedEventHandler(this.OnForward));
-        bool result = true;
-        return result;
+        return true;
     }
 
     protected void OnLoaded(object sender, RoutedEventArgs args)
@@ -357,19 +349,19 @@ internal partial class CDeviceListGrid : CGridWrapper
     private void AnimateDeviceBtn(RadioButton deviceBtn, bool bMouseEnter)
     {
         Storyboard storyboard = null;
-        DoubleAnimation doubleAnimation2 = null;
-        DoubleAnimation doubleAnimation = null;
+        DoubleAnimation scaleXAnimation = null;
+        DoubleAnimation scaleYAnimation = null;
         // Grows the button's ScaleTransform (set in CreateDeviceBtn) to 1.15 on enter and back to
         // 1 on leave, from wherever the previous animation left it.
         double to = bMouseEnter ? 1.15 : 1.0;
         Duration duration = new Duration(TimeSpan.FromSeconds(0.2));
         storyboard = new Storyboard();
-        doubleAnimation2 = new DoubleAnimation(to, duration);
-        doubleAnimation = new DoubleAnimation(to, duration);
-        Storyboard.SetTargetProperty(doubleAnimation2, new PropertyPath("(0).(1)", UIElement.RenderTransformProperty, ScaleTransform.ScaleXProperty));
-        Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath("(0).(1)", UIElement.RenderTransformProperty, ScaleTransform.ScaleYProperty));
-        storyboard.Children.Add(doubleAnimation2);
-        storyboard.Children.Add(doubleAnimation);
+        scaleXAnimation = new DoubleAnimation(to, duration);
+        scaleYAnimation = new DoubleAnimation(to, duration);
+        Storyboard.SetTargetProperty(scaleXAnimation, new PropertyPath("(0).(1)", UIElement.RenderTransformProperty, ScaleTransform.ScaleXProperty));
+        Storyboard.SetTargetProperty(scaleYAnimation, new PropertyPath("(0).(1)", UIElement.RenderTransformProperty, ScaleTransform.ScaleYProperty));
+        storyboard.Children.Add(scaleXAnimation);
+        storyboard.Children.Add(scaleYAnimation);
         Storyboard.SetTarget(storyboard, deviceBtn);
         storyboard.Begin();
     }

@@ -29,8 +29,7 @@ internal class CDeviceSelectedGrid : CGridWrapper
     {
         base.AddMergedResource(CGridMgr.resources[5]);
         base.AddMergedResource(CGridMgr.resources[1]);
-        bool result = true;
-        return result;
+        return true;
     }
 
     /// <summary>
@@ -40,8 +39,7 @@ internal class CDeviceSelectedGrid : CGridWrapper
     protected override bool PrepareEventHanlder()
     {
         base.ON_BTN_CLICK("MoreBtn", new RoutedEventHandler(this.OnMoreDevice));
-        bool result = true;
-        return result;
+        return true;
     }
 
     /// <summary>

@@ -23,8 +23,7 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
     {
         get
         {
-            StackPanel result = m_pSubTaskFrame;
-            return result;
+            return m_pSubTaskFrame;
         }
     }
 
@@ -32,8 +31,7 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
     {
         get
         {
-            EraseDiscGrid result = m_pEraseDiscGrid;
-            return result;
+            return m_pEraseDiscGrid;
         }
     }
 
@@ -41,8 +39,7 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
     {
         get
         {
-            OneClickCopyGrid result = m_pOneClickCopyGrid;
-            return result;
+            return m_pOneClickCopyGrid;
         }
     }
     #endregion
@@ -51,8 +48,7 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
 
     public unsafe CBurnManager* GetBurnMgr()
     {
-        CBurnManager* result = m_pBurnMgr;
-        return result;
+        return m_pBurnMgr;
     }
     #endregion
 
@@ -126,8 +122,8 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
         {
             m_pSubTaskFrame.Children.Clear();
             m_pSubTaskFrame.Children.Add(m_pEraseDiscGrid);
-            Duration duration2 = new Duration(TimeSpan.FromSeconds(0.5));
-            m_pEraseDiscGrid.OpacityShow(true, duration2, 0.0, 1.0, null);
+            Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
+            m_pEraseDiscGrid.OpacityShow(true, duration, 0.0, 1.0, null);
         }
     }
 
@@ -166,8 +162,8 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
         {
             m_pSubTaskFrame.Children.Clear();
             m_pSubTaskFrame.Children.Add(m_pOneClickCopyGrid);
-            Duration duration2 = new Duration(TimeSpan.FromSeconds(0.5));
-            m_pOneClickCopyGrid.OpacityShow(true, duration2, 0.0, 1.0, null);
+            Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
+            m_pOneClickCopyGrid.OpacityShow(true, duration, 0.0, 1.0, null);
         }
         CGridMgr.mainGrid.StatusBarGrid.SwitchStatusBar(0, null, false);
     }
@@ -206,8 +202,8 @@ internal partial class DiscUtilityGrid : CTaskBaseGrid
         {
             m_pSubTaskFrame.Children.Clear();
             m_pSubTaskFrame.Children.Add(m_pEraseDiscGrid);
-            Duration duration2 = new Duration(TimeSpan.FromSeconds(0.5));
-            m_pEraseDiscGrid.OpacityShow(true, duration2, 0.0, 1.0, null);
+            Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
+            m_pEraseDiscGrid.OpacityShow(true, duration, 0.0, 1.0, null);
         }
         CGridMgr.mainGrid.StatusBarGrid.SwitchStatusBar(0, null, false);
     }

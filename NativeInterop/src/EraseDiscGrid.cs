@@ -155,8 +155,7 @@ internal partial class EraseDiscGrid : CGridWrapper
 
     public bool IsCanExit()
     {
-        bool result = m_bCanExit;
-        return result;
+        return m_bCanExit;
     }
 
     /// <summary>

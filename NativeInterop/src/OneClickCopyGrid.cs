@@ -212,8 +212,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     protected int IsSrcImage()
     {
         int result = 0;
-        ComboBoxItem comboBoxItem = null;
-        comboBoxItem = (ComboBoxItem)m_pcmbSource.SelectedItem;
+        ComboBoxItem comboBoxItem = (ComboBoxItem)m_pcmbSource.SelectedItem;
         if (comboBoxItem.DataContext.Equals(-1))
         {
             result = 1;
@@ -363,12 +362,12 @@ internal partial class OneClickCopyGrid : CGridWrapper
         {
             _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
             // Ignores broadcasts whose device type field is not 2.
-            if (*(int*)((byte*)pHdr + 4) != 2)
+            if (pHdr->dbch_devicetype != 2)
             {
                 return 1;
             }
             _DEV_BROADCAST_VOLUME* pVolume = (_DEV_BROADCAST_VOLUME*)pHdr;
-            int nFlags = *(ushort*)((byte*)pVolume + 16);
+            int nFlags = pVolume->dbcv_flags;
             // On arrival, only a flags value of exactly 1 triggers a refresh; any other value is
             // ignored.
             if (nFlags != 1)
@@ -381,7 +380,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
         case 32772u:
         {
             _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
-            if (*(int*)((byte*)pHdr + 4) != 2)
+            if (pHdr->dbch_devicetype != 2)
             {
                 return 1;
             }
@@ -397,16 +396,14 @@ internal partial class OneClickCopyGrid : CGridWrapper
 
     public bool IsCanExit()
     {
-        bool result = m_bCanExit;
-        return result;
+        return m_bCanExit;
     }
 
     public RadioButton RecordToDeviceButton
     {
         get
         {
-            RadioButton result = m_pradRecordToDevice;
-            return result;
+            return m_pradRecordToDevice;
         }
     }
 
@@ -414,8 +411,7 @@ internal partial class OneClickCopyGrid : CGridWrapper
     {
         get
         {
-            RadioButton result = m_pradRecordToHD;
-            return result;
+            return m_pradRecordToHD;
         }
     }
 

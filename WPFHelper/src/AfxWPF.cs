@@ -747,13 +747,13 @@ namespace WPFHelper
             return true;
         }
         /// <summary>
-        /// The interval is built from milliseconds, not seconds, despite the parameter name. A
-        /// value of 1500 gives 1.5 s. Start restarts a running timer with the new interval.
+        /// The interval is built from milliseconds. A value of 1500 gives 1.5 s. Start restarts a
+        /// running timer with the new interval.
         /// </summary>
-        protected bool SetTimer(DispatcherTimer pTimer, int nSecond)
+        protected bool SetTimer(DispatcherTimer pTimer, int nMilliseconds)
         {
             if (pTimer == null) return false;
-            TimeSpan s = new TimeSpan(0, 0, 0, 0, nSecond);
+            TimeSpan s = new TimeSpan(0, 0, 0, 0, nMilliseconds);
             pTimer.Interval = s;
             pTimer.Start();
             return true;
