@@ -111,24 +111,24 @@ internal partial class CCopyToGoGrid : CTaskBaseGrid
             _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
             // Only volume broadcasts whose flag field is zero add or remove a device, keyed by the
             // disc label from the unit field.
-            if (*(int*)((nint)pHdr + 4) == 2)
+            if (pHdr->dbch_devicetype == 2)
             {
                 _DEV_BROADCAST_VOLUME* pVolume = (_DEV_BROADCAST_VOLUME*)pHdr;
-                if (*(ushort*)((nint)pVolume + 16) == 0)
+                if (pVolume->dbcv_flags == 0)
                 {
-                    AddDevice(Module1.GetDiscLabel((uint)(*(int*)((nint)pVolume + 12))));
+                    AddDevice(Module1.GetDiscLabel((uint)pVolume->dbcv_unitmask));
                 }
             }
         }
         else if (nEventType == 32772)
         {
             _DEV_BROADCAST_HDR* pHdr = (_DEV_BROADCAST_HDR*)dwData;
-            if (*(int*)((nint)pHdr + 4) == 2)
+            if (pHdr->dbch_devicetype == 2)
             {
                 _DEV_BROADCAST_VOLUME* pVolume = (_DEV_BROADCAST_VOLUME*)pHdr;
-                if (*(ushort*)((nint)pVolume + 16) == 0)
+                if (pVolume->dbcv_flags == 0)
                 {
-                    DeleteDevice(Module1.GetDiscLabel((uint)(*(int*)((nint)pVolume + 12))));
+                    DeleteDevice(Module1.GetDiscLabel((uint)pVolume->dbcv_unitmask));
                 }
             }
         }

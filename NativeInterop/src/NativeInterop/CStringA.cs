@@ -18,9 +18,9 @@ namespace NativeInterop
         }
 
         [SpecialName]
-        public static unsafe void Destroy(CStringA* pArg0)
+        public static unsafe void Destroy(CStringA* pString)
         {
-            Module1.CStringA_dtor(pArg0);
+            Module1.CStringA_dtor(pString);
         }
 
     }
